@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class ExplodableObstacleAI : ObstacleAI {
+	MeshRenderer[] meshes;
+
+	// Use this for initialization
+	public void Start () {
+		Init();
+		Invoke("OnUse",0.2f);
+	}
+
+	public override void OnUse() {
+		base.OnUse ();
+	}
+	
+	public override void Init() {
+		base.Init ();
+		meshes = GetComponentsInChildren<MeshRenderer>();
+	}
+	
+	public override void Hit(PlayerLogic hitPlayer) {
+		base.Hit (hitPlayer);
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		
+		hitPlayer.characterLogic.GetHit();
+		Invoke("SelfDestruct",2f);
+	}
+	
+	public override void HitObstacle() {
+		base.HitObstacle (); 
+
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		Invoke("SelfDestruct",2f);
+	}
+	
+	public override void TimeOut() {
+		base.TimeOut ();
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		Invoke("SelfDestruct",2f);
+	}
+	
+	public override void SelfDestruct() {
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = true;
+		}
+		base.SelfDestruct ();
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class FlickerFix : MonoBehaviour
+{
+	void Start()
+	{
+		Handheld.ClearShaderCache ();
+	}
+
+	void LateUpdate()
+	{
+	}
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class GoblinObstacleAI : ObstacleAI {
+	MeshRenderer[] meshes;
+	
+	public override void Init() {
+		base.Init ();
+		if(ParticleEffectsOn) {
+			particleController.SetActiveParticle("onUse",true);
+		}
+		meshes = GetComponentsInChildren<MeshRenderer>();
+	}
+	
+	public override void Hit(PlayerLogic hitPlayer) {
+		base.Hit (hitPlayer); 
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		Invoke("SelfDestruct",2f);
+		hitPlayer.UnequipWeapon(0);
+	}
+	
+	public override void HitObstacle() {
+		base.HitObstacle (); 
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		Invoke("SelfDestruct",2f);
+	}
+	
+	public override void TimeOut() {
+		base.TimeOut ();
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		Invoke("SelfDestruct",2f);
+	}
+	
+	public override void SelfDestruct() {
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = true;
+		}
+		base.SelfDestruct ();
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+
+public class PowerUpMissile : PowerUpProjectile {
+    public override void Use(PlayerLogic user)
+    {
+        Upgrade(user);
+        projectileToFire = ObjectPool.instance.GetObjectForType(ProjectilePrefab.name, false).GetComponent<ExplodableObstacleAI>();
+        projectileToFire.transform.rotation = user.transform.rotation;
+        projectileToFire.myTrack = user.characterLogic.MyTrack;
+        projectileToFire.spline = user.characterLogic.MySpline;
+        projectileToFire.objectSpeed = GameLogic.Instance.maximumSpeedAllowed * 1.8f;
+        projectileToFire.position = user.characterLogic.MySplinePos + user.characterLogic.MySpeed * 0.2f;
+        projectileToFire.endPosition = user.characterLogic.MySpline.Length;
+        projectileToFire.timeout = duration;
+        projectileToFire.canHitCreator = false;
+        projectileToFire.Invoke("SetHitCreator",2.0f);
+        projectileToFire.MyCreator = user;
+        projectileToFire.Init();
+    }
+}

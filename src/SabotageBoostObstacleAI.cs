@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class SabotageBoostObstacleAI : ObstacleAI {
+	MeshRenderer[] meshes;
+	public float disabledDuration;
+	
+	public override void Init() {
+		base.Init ();
+		if(ParticleEffectsOn) {
+			particleController.SetActiveParticle("onUse",true);
+		}
+		meshes = GetComponentsInChildren<MeshRenderer>();
+	}
+	
+	public override void Hit(PlayerLogic hitPlayer) {
+		base.Hit (hitPlayer); 
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		Invoke("SelfDestruct",2f);
+		hitPlayer.GetBoostSabotaged(disabledDuration);
+	}
+	
+	public override void HitObstacle() {
+		base.HitObstacle (); 
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		Invoke("SelfDestruct",2f);
+	}
+	
+	public override void TimeOut() {
+		base.TimeOut ();
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = false;
+		}
+		Invoke("SelfDestruct",2f);
+	}
+	
+	public override void SelfDestruct() {
+		for(int i = 0; i < meshes.Length; i++) {
+			meshes[i].enabled = true;
+		}
+		base.SelfDestruct ();
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class TimePickup : Collectable { 
+    public float addedTime;
+}
