@@ -4,6 +4,7 @@ public class ClickToChangeLevel : MonoBehaviour {
 	public string SceneToChangeTo; 
 	void OnMouseDown()
 	{
+		Application.LoadLevel(SceneToChangeTo);
 	}
 	
 	void OnMouseEnter(){

@@ -21,7 +21,7 @@ public class CoinReward : Reward
         MenuSFXController sounds = GameObject.FindObjectOfType<MenuSFXController>();
         if (sounds != null)
         {
-            sounds.PlaySound(MenuSFXController.Sfx.coins);
+            sounds.PlaySound((int)MenuSFXCall.Reward);
         }
     }
 }

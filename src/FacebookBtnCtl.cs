@@ -13,6 +13,7 @@ public class FacebookBtnCtl : MonoBehaviour {
 
     public void fbAuto()
     {
+        fbManager.Login();
     }
 
     public void fbBtnProceed()

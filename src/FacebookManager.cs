@@ -14,6 +14,7 @@ public class FacebookManager : MonoBehaviour {
     public List<string> achievementList = new List<string>();
 
     public void AddAchievement(string achievementText){
+        achievementList.Add(achievementText);
     }
 
     public void Login()

@@ -33,7 +33,7 @@ public class HonkUI : CustomizationUI {
 		} else {
 			MenuLogic.Instance.SilverCoinsErrorPopup.SetActive(true);
 		}
-        Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFX.kBtnClick);
+        Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFXCall.Forward);
 	}
 	
     public override void Use()
@@ -42,7 +42,7 @@ public class HonkUI : CustomizationUI {
         Singleton<GlobalInformation>.instance.SaveMyValues();
 
         Singleton<SetUpHonks>.instance.UpdateTexts();
-        Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFX.kBtnClick);
+        Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFXCall.Forward);
     }
 	
 	public override void UpdatePriceTotal() {

@@ -54,6 +54,7 @@ public class InputManager : MonoBehaviour
 		GESTURE_TOUCH_PRESS = 5,
 		GESTURE_TOUCH_RELEASE = 6,
 		GESTURE_TOUCH_TAP_TRIPLE = 7,
+		GESTURE_SWIPE_DOUBLE_UP = 8,
 	};
 	
 	public InputGesture gestureLast;

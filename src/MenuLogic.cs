@@ -260,7 +260,7 @@ public class MenuLogic : MonoBehaviour
 		}
 		
 		MountUI.cartImageEffects();
-        Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFX.kPurchase);
+        Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFXCall.Purchase);
 	}
 	
 	public int goldRewardForSharing = 50;

@@ -606,7 +606,7 @@ public void EquipPower(int pos, PowerUp power)
 
 public void UnequipWeapon(int pos)
 {
-
+    UnloadPowerup(pos);
 }
 public void GearUp()
 {

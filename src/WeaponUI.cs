@@ -81,7 +81,7 @@ public class WeaponUI : CustomizationUI
         {
             MenuLogic.Instance.SilverCoinsErrorPopup.SetActive(true);
         }
-		Singleton<MenuSFXController>.instance.PlaySound(MenuSFXController.Sfx.button);
+		Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFXCall.Forward);
 
     }
 
@@ -92,7 +92,7 @@ public class WeaponUI : CustomizationUI
 		{
 			 useEquiptText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Equipped");
 			 useButton.image.sprite = equippedSprite;
-            Singleton<MenuSFXController>.instance.PlaySound(MenuSFXController.Sfx.button);
+            Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFXCall.Forward);
         }
 		else
 		{

@@ -81,6 +81,6 @@ public class WeaponUpgradeUI : CustomizationUI
         MenuLogic.Instance.toCallback = this;
         MenuLogic.Instance.SkinPurchaseSet();
 
-        Singleton<MenuSFXController>.instance.PlaySound(MenuSFXController.Sfx.button);
+        Singleton<MenuSFXController>.instance.PlaySound((int)MenuSFXCall.Forward);
     }
 }

@@ -1,0 +1,105 @@
+// The host: does Unity's part for the game — builds its scenes, runs frames at a fixed step,
+// feeds the player's touches, tilt and keys, and shows the screen as text. Commands come on standard input.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program {
+	public const float Step = 1f / 30f;
+
+	public static void Main(string[] args) {
+		Start();
+		string line;
+		while(!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
+			if(!Run(line)) break;
+		}
+	}
+
+	public static void Start() {
+		Scenes.RegisterAll();
+		Application.LoadLevel("VTREE");
+		Frames(1);
+	}
+
+	public static void Frames(int n) {
+		for(int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.Frame(Step);
+	}
+
+	// Runs one command line; false when the run should end.
+	public static bool Run(string line) {
+		string[] words = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+		if(words.Length == 0) return true;
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		float number;
+		bool isNumber = float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+		switch(words[0]) {
+		case "quit": return false;
+		case "screen": Console.WriteLine(string.Join(Environment.NewLine, Screen())); return true;
+		case "click": Click(arg); return true;
+		case "swipe":
+			Vector3 dir = arg == "left" ? Vector3.left : arg == "right" ? Vector3.right : arg == "up" ? Vector3.up : arg == "down" ? Vector3.down : Vector3.zero;
+			if(dir == Vector3.zero) break;
+			Swipe(dir);
+			return true;
+		case "tilt":
+			if(!isNumber) break;
+			EngineHost.SetAcceleration(new Vector3(number, 0, 0));
+			Frames(1);
+			return true;
+		case "key":
+			int key;
+			if(!int.TryParse(arg, out key) || key < 0 || key > 9) break;
+			EngineHost.PressKey(KeyCode.Alpha0 + key);
+			Frames(1);
+			return true;
+		case "wait":
+			if(!isNumber) break;
+			Frames(Mathf.CeilToInt(number / Step));
+			return true;
+		}
+		Console.WriteLine("unknown command: " + line.Trim());
+		return true;
+	}
+
+	// The loaded scene's name, then every active Text: its GameObject's name and its text.
+	public static string[] Screen() {
+		return new[] { "scene: " + Application.loadedLevelName }.Concat(
+			EngineHost.SceneObjects.Where(g => g.activeInHierarchy)
+			.SelectMany(g => g.GetComponents<Text>()).Where(t => t.enabled)
+			.Select(t => t.gameObject.name + ": " + (t.text ?? "").Replace("\n", " "))).ToArray();
+	}
+
+	// A tap on the active GameObject of that name.
+	public static bool Click(string name) {
+		GameObject target = EngineHost.SceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		if(target == null) {
+			Console.WriteLine("not on screen: " + name);
+			return false;
+		}
+		Button button = target.GetComponent<Button>();
+		Toggle toggle = target.GetComponent<Toggle>();
+		if(button != null) {
+			if(button.interactable) button.onClick.Invoke();
+			else Console.WriteLine("not interactable: " + name);
+		} else if(toggle != null) {
+			toggle.isOn = !toggle.isOn;
+		} else {
+			target.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+		}
+		Frames(1);
+		return true;
+	}
+
+	// A finger pressed in the middle of the screen, dragged a tenth of its height over two frames, held a frame, and lifted.
+	public static void Swipe(Vector3 direction) {
+		Vector3 centre = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+		foreach(int step in new[] { 0, 1, 2, 2 }) {
+			EngineHost.SetTouch(true, centre + direction * (UnityEngine.Screen.height / 20f * step));
+			Frames(1);
+		}
+		EngineHost.SetTouch(false, centre + direction * (UnityEngine.Screen.height / 10f));
+		Frames(1);
+	}
+}

@@ -1,0 +1,13 @@
+// Every scene of the game, registered with the engine under the name Application.LoadLevel uses.
+using UnityEngine;
+
+public static class Scenes {
+	public static void RegisterAll() {
+		EngineHost.RegisterScene("VTREE", MenuScenes.Vtree);
+		EngineHost.RegisterScene(MenuScenes.DailyBonusScene, MenuScenes.DailyBonus);
+		EngineHost.RegisterScene("MainMenu", MenuScenes.MainMenu);
+		EngineHost.RegisterScene("MapSelection", MenuScenes.MapSelection);
+		EngineHost.RegisterScene("IntLoadingLevel", MenuScenes.IntLoadingLevel);
+		RaceScene.Register();
+	}
+}

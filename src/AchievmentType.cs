@@ -1,0 +1,11 @@
+public enum AchievmentType {
+	Participate,
+	Win,
+	Loss,
+	Position,
+	Use,
+	CollectBox,
+	CollectBombBox,
+	HitWithBombBox,
+	DamagedByBombBox
+}

@@ -1,0 +1,11 @@
+public enum AnimationCalls {
+	HitWeapon,
+	BumpLeft,
+	BumpRight,
+	BumpFront,
+	BumpBack,
+	Win,
+	Loss,
+	TurnLeft,
+	TurnRight
+}

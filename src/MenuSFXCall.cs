@@ -1,0 +1,6 @@
+public enum MenuSFXCall {
+	Forward,
+	Backwards,
+	Reward,
+	Purchase
+}

@@ -1,0 +1,11 @@
+public enum PowerUpType {
+	Null,
+	Rocket,
+	TacticalMine,
+	LuckyCharm,
+	Boost,
+	Special,
+	SpecialBallistic,
+	ShieldActive,
+	MovingMine
+}

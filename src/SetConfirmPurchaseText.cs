@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+using SmartLocalization;
+
+public class SetConfirmPurchaseText : Singleton<SetConfirmPurchaseText> {
+	public Text text;
+
+	public void SetText() {
+		text.text = string.Format(LanguageManager.Instance.GetTextValue("Price"), GetCost());
+	}
+
+	// a character not yet bought whose info is shown is the one being bought (as MenuLogic.Buy decides)
+	int GetCost() {
+		MenuLogic menu = MenuLogic.Instance;
+		if(menu.charInfo != null) {
+			for(int i = 0; i < menu.characters.Count; ++i) {
+				Character c = CustomizationManager.instance.GetCharacter(menu.characters[i].myID);
+				if(!c.isPurchased && menu.charInfo.text == LanguageManager.Instance.GetTextValue(menu.characters[i].charInfo))
+					return c.price;
+			}
+		}
+		return menu.toCallback.cost;
+	}
+}

@@ -1,0 +1,5 @@
+public enum eCharacters {
+	Monk,
+	Tig,
+	Shark
+}

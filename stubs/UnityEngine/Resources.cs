@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine (UnityEngine.Resources): the assets the host registered by path.
+using System;
+
+namespace UnityEngine {
+	public static class Resources {
+		public static Object Load(string path) {
+			Object asset;
+			return Engine.assets.TryGetValue(path, out asset) ? asset : null;
+		}
+		public static Object Load(string path, Type systemTypeInstance) {
+			Object asset = Load(path);
+			return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+		}
+		public static void UnloadUnusedAssets() { }
+	}
+}

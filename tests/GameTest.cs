@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test plays on a new phone: an empty save folder, a fresh engine and the host's scenes.
+public abstract class GameTest : IDisposable {
+	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "beastykart-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest() {
+		Environment.SetEnvironmentVariable("BEASTYKART_DATA", dataPath);
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+	}
+
+	// Loads a scene as the game does and runs its first frame.
+	protected void Load(string scene) {
+		Application.LoadLevel(scene);
+		Program.Frames(1);
+	}
+
+	// Quits the game and starts it again on the same phone.
+	protected void Restart(string scene) {
+		EngineHost.Reset();
+		Scenes.RegisterAll();
+		Load(scene);
+	}
+
+	protected string ScreenText { get { return string.Join("\n", Program.Screen()); } }
+
+	public void Dispose() {
+		EngineHost.Reset();
+		if(Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+	}
+}
