@@ -58,20 +58,22 @@ public static class GameData {
 		};
 	}
 
-	// Two areas (cups), each a race of every mode on the Park track.
+	// The campaign: Areas areas (cups), each a race (node) of every mode in RaceModes' order, on the Park track.
+	public const int Areas = 2;
+	public static readonly GameMode[] RaceModes = { GameMode.ArcadeRace, GameMode.Elimination, GameMode.TimeAttack };
+
 	static Map CampaignMap() {
 		Map map = new Map { areas = new List<Area>() };
-		for (int a = 0; a < 2; a++) {
+		for (int a = 0; a < Areas; a++) {
 			Area area = new Area { id = a, nodes = new List<Node>() };
-			GameMode[] modes = { GameMode.ArcadeRace, GameMode.Elimination, GameMode.TimeAttack };
-			for (int n = 0; n < modes.Length; n++) {
+			for (int n = 0; n < RaceModes.Length; n++) {
 				area.nodes.Add(new Node {
 					id = n,
 					icon = Build.Sprite(),
-					mode = modes[n],
+					mode = RaceModes[n],
 					track = "Park",
-					reward = 100 + 50 * (3 * a + n),
-					botmaxspeed = 24 + 2 * (3 * a + n),
+					reward = 100 + 50 * (RaceModes.Length * a + n),
+					botmaxspeed = 24 + 2 * (RaceModes.Length * a + n),
 					botupgradelevel = a + n / 2,
 				});
 			}

@@ -421,19 +421,20 @@ public static class MenuScenes {
 		mapUI.silverStar = Build.Sprite();
 		mapUI.bronzeStar = Build.Sprite();
 		mapUI.map = Build.Ui("Map", canvas);
+		mapUI.currentlyActiveState = mapUI.map;
 		mapUI.areas = new List<AreaUI>();
 		mapUI.areaButtons = new List<Button>();
-		string[] modes = { "Arcade Race", "Elimination", "Time Attack" };
-		for (int a = 0; a < 2; a++) {
+		string[] modeNames = { "Arcade Race", "Elimination", "Time Attack" };
+		for (int a = 0; a < GameData.Areas; a++) {
 			int id = a;
 			string cup = "Cup" + (a + 1);
 			mapUI.areaButtons.Add(Build.Button(cup + "Button", mapUI.map, "Cup " + (a + 1), () => mapUI.ShowArea(id)));
 			GameObject panel = Build.Ui(cup, canvas);
 			AreaUI area = panel.AddComponent<AreaUI>();
 			area.nodes = new List<NodeUI>();
-			for (int n = 0; n < modes.Length; n++) {
+			for (int n = 0; n < GameData.RaceModes.Length; n++) {
 				string race = cup + "Race" + (n + 1);
-				NodeUI node = Build.Button(race + "Button", panel, modes[n], null).gameObject.AddComponent<NodeUI>();
+				NodeUI node = Build.Button(race + "Button", panel, modeNames[(int)GameData.RaceModes[n]], null).gameObject.AddComponent<NodeUI>();
 				node.button = node.GetComponent<Button>();
 				node.button.onClick.AddListener(node.Select);
 				node.iconLocation = Build.Image(race + "Icon", node.gameObject);
@@ -453,8 +454,12 @@ public static class MenuScenes {
 
 		GameObject done = Build.Ui("CupCompletion", canvas);
 		CupCompletion completion = done.AddComponent<CupCompletion>();
-		completion.images = new[] { Build.Sprite(), Build.Sprite() };
-		completion.localizationKeys = new[] { "CupUnlocked0", "CupUnlocked1" };
+		completion.images = new Sprite[GameData.Areas];
+		completion.localizationKeys = new string[GameData.Areas];
+		for (int a = 0; a < GameData.Areas; a++) {
+			completion.images[a] = Build.Sprite();
+			completion.localizationKeys[a] = "CupUnlocked" + a;
+		}
 		completion.onGameCompleteText = "AllCupsComplete";
 		completion.onGameCompleteImage = Build.Sprite();
 		completion.titleText = Build.Text("CupCompletionTitle", done, "Cup complete!");

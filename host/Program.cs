@@ -71,9 +71,13 @@ public static class Program {
 			.Select(t => t.gameObject.name + ": " + (t.text ?? "").Replace("\n", " "))).ToArray();
 	}
 
-	// A tap on the active GameObject of that name.
+	// A tap on the active GameObject of that name; "NAME N" taps the Nth of several (rows of a list share names).
 	public static bool Click(string name) {
-		GameObject target = EngineHost.SceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		string[] parts = name.Split(' ');
+		int nth;
+		if(parts.Length != 2 || !int.TryParse(parts[1], out nth)) nth = 1;
+		else name = parts[0];
+		GameObject target = EngineHost.SceneObjects.Where(g => g.name == name && g.activeInHierarchy).Skip(nth - 1).FirstOrDefault();
 		if(target == null) {
 			Console.WriteLine("not on screen: " + name);
 			return false;

@@ -47,7 +47,9 @@ public static class RaceScene {
 		Build.Add<ParticlesOnCamera>("ParticlesOnCamera").particles = sceneParticles;
 
 		GUILogic gui = Interface(game);
-		Pickups(track);
+		// Park is also the tutorial's level: while the in-game tutorial is due, the track is bare until the tutorial drops ParkBoxes
+		TutorialManager tutorialManager = UnityEngine.Object.FindObjectOfType<TutorialManager>();
+		if (online || tutorialManager == null || tutorialManager.isTutorialDone(2)) Pickups(track);
 		if (!online) Tutorial(gui);
 	}
 
