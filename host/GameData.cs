@@ -60,7 +60,8 @@ public static class GameData {
 
 	// The campaign: Areas areas (cups), each a race (node) of every mode in RaceModes' order, on the Park track.
 	public const int Areas = 2;
-	public static readonly GameMode[] RaceModes = { GameMode.ArcadeRace, GameMode.Elimination, GameMode.TimeAttack };
+	// four races: a cup's stars are gold above 10 placement stars in all (AreaUI)
+	public static readonly GameMode[] RaceModes = { GameMode.ArcadeRace, GameMode.Elimination, GameMode.ArcadeRace, GameMode.TimeAttack };
 
 	static Map CampaignMap() {
 		Map map = new Map { areas = new List<Area>() };

@@ -148,10 +148,10 @@ public static class RaceScene {
 			Effect("ShieldVisual"),
 			Effect("RingOfFireVisual"),
 		};
-		weapons[3].GetComponent<SlowingObstacleAI>().slowingTime = 3;
-		weapons[5].GetComponent<NukeObstacleAI>().aoeDamageRange = 6;
-		weapons[6].GetComponent<SlowingObstacleAI>().slowingTime = 2;
-		weapons[12].GetComponent<SabotageBoostObstacleAI>().disabledDuration = 6;
+		WeaponNamed("GooProjectile").GetComponent<SlowingObstacleAI>().slowingTime = 3;
+		WeaponNamed("NukeProjectile").GetComponent<NukeObstacleAI>().aoeDamageRange = 6;
+		WeaponNamed("FrostOrbProjectile").GetComponent<SlowingObstacleAI>().slowingTime = 2;
+		WeaponNamed("MarshmallowObstacle").GetComponent<SabotageBoostObstacleAI>().disabledDuration = 6;
 		powerups = Powerups();
 		karts = new List<GameObject> { Kart(eCharacters.Monk, 30, 10), Kart(eCharacters.Tig, 31, 9), Kart(eCharacters.Shark, 29, 11) };
 	}
@@ -356,12 +356,18 @@ public static class RaceScene {
 
 	// ---- the interface: HUD, countdown, waiting panel, pause and end-of-race panels
 
+	// The managers come first: StartGameManager's Start shows the HUD before the HUD's own scripts start.
 	static GUILogic Interface(GameLogic game) {
+		GameObject managers = Build.Go("GameManagers");
+		StartGameManager start = managers.AddComponent<StartGameManager>();
+		IntroGameManager intro = managers.AddComponent<IntroGameManager>();
+		PausedGameManager paused = managers.AddComponent<PausedGameManager>();
+		EndOfGameManager end = managers.AddComponent<EndOfGameManager>();
+
 		GameObject canvas = Build.Canvas("GameUI");
 		GUILogic gui = canvas.AddComponent<GUILogic>();
-
 		GameObject hud = Build.Ui("InGameUI", canvas, false, Screen.width, Screen.height);
-		Button pause = Build.Button("PauseButton", hud, "Pause", null);
+		Button pause = Build.Button("PauseButton", hud, "Pause", paused.PauseGame);
 		gui.HonkButton = Build.Button("HonkButton", hud, "Honk", null);
 		HoldButton honk = gui.HonkButton.gameObject.AddComponent<HoldButton>();
 		honk.onDown.AddListener(game.PlayerHonk);
@@ -393,20 +399,14 @@ public static class RaceScene {
 		gui.Targetting = Build.Ui("TargetWarning", hud, false);
 		Build.Text("TargetWarningText", gui.Targetting, "Locked on!");
 
-		GameObject managers = Build.Go("GameManagers");
-
-		IntroGameManager intro = managers.AddComponent<IntroGameManager>();
 		intro.introScreen = Build.Ui("IntroScreen", canvas, false);
 		intro.textPos = Build.Text("CountdownText", intro.introScreen, "");
 		intro.pauseButton = pause;
 		Build.Image("JoyStick", intro.introScreen).gameObject.AddComponent<JoyStick>().numOfAnimationForMiddleStick = 1;
 
-		StartGameManager start = managers.AddComponent<StartGameManager>();
 		start.waitingOpponents = Build.Ui("WaitingPanel", canvas);
 		Build.Text("WaitingText", start.waitingOpponents, "Waiting for opponents...");
 
-		PausedGameManager paused = managers.AddComponent<PausedGameManager>();
-		pause.onClick.AddListener(paused.PauseGame);
 		paused.ingameUI = hud;
 		paused.pausedUI = Build.Ui("PausePanel", canvas, false);
 		paused.campaignMenuScene = "MapSelection";
@@ -418,7 +418,6 @@ public static class RaceScene {
 		paused.accelerometerToggle = Build.Toggle("AccelerometerToggle", paused.pausedUI, "Tilt to steer", false, on => InputManager.instance.AccelerometerSource(on));
 		Build.Button("ExitButton", paused.pausedUI, "Exit", paused.ExitGame);
 
-		EndOfGameManager end = managers.AddComponent<EndOfGameManager>();
 		end.ingameUI = hud;
 		end.endOfGameUI = Build.Ui("EndOfGamePanel", canvas, false);
 		end.position = Build.Text("ResultPositionText", end.endOfGameUI, "");
@@ -431,9 +430,10 @@ public static class RaceScene {
 		end.postTournamentScene = "MapSelection";
 		end.storeScene = "MainMenu";
 		end.rewardCoins = 50;
-		end.pos1 = 50;
-		end.pos2 = 55;
-		end.pos3 = 60;
+		// Time Attack places: race time for one clean lap is about 17 s
+		end.pos1 = 18;
+		end.pos2 = 21;
+		end.pos3 = 25;
 		return gui;
 	}
 

@@ -6,6 +6,7 @@ public class BackgroundMusic : Singleton<BackgroundMusic> {
 	void Awake () {
 		menuMusic = GetComponent<AudioSource>();
 		if(instance != this) {
+			instance.gameObject.SetActive(true);
 			Destroy(gameObject);
 			return;
 		}

@@ -27,13 +27,13 @@ public class WeaponUpgradeUI : CustomizationUI
 
         title.text = LanguageManager.Instance.GetTextValue(power.Title); 
         this.icon.sprite = power.UIgraphic;
-        weaponUpgrade = Singleton<CustomizationManager>.instance.GetCharacter(belongTo).GetWeaponUpgrade (mypower.TypeOfPowerup);
         SetUp(charId);
     }
 
 	public void SetUp(int charId)
 	{
         belongTo =(eCharacters)charId;
+        weaponUpgrade = Singleton<CustomizationManager>.instance.GetCharacter(belongTo).GetWeaponUpgrade (mypower.TypeOfPowerup);
         UpdatePriceTotal ();
 	}
 
