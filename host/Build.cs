@@ -61,6 +61,15 @@ public static class Build {
 		return t;
 	}
 
+	// A fixed text of the scene (c's Text or its label) that TranslateText fills from the language file.
+	public static T Key<T>(T c, string key) where T : Component {
+		Transform label = c.transform.Find(c.name + "Label");
+		Text t = (label != null ? label : c.transform).GetComponent<Text>();
+		t.text = "";
+		t.gameObject.AddComponent<TranslateText>().key = key;
+		return c;
+	}
+
 	// Blank art and sound.
 	public static Sprite Sprite() { return new Sprite(); }
 	public static Texture2D Texture() { return new Texture2D(4, 4); }

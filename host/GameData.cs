@@ -43,6 +43,13 @@ public static class GameData {
 	public static readonly string[] PackNames = { "Starter pack", "Event Tournament Pass pack", "Kart pack", "Colour Skin pack" };
 	public static readonly string[] PackCodes = { "StarterPack", "EventTournamentPassPack", "KartPack", "ColourSkinPack" };
 
+	// The app's listing in the phone's store (set up outside the game): every product and its price.
+	public static void ListProducts() {
+		string[] codes = { "StarterPack", "EventTournamentPassPack", "KartPack", "ColourSkinPack", "LuckyCharm", "DoubleReward", "SuperTune", "SilverBundleSmall", "SilverBundleMedium", "SilverBundleLarge" };
+		string[] prices = { "$1.99", "$0.99", "$4.99", "$2.99", "$0.99", "$0.99", "$1.49", "$0.99", "$2.49", "$6.99" };
+		for (int i = 0; i < codes.Length; i++) Platform.Store.AddProduct(codes[i], prices[i]);
+	}
+
 	// Adds GlobalInformation and CustomizationManager to the scene being built.
 	public static void Add() {
 		GlobalInformation info = Build.Add<GlobalInformation>("GlobalInformation");
@@ -116,7 +123,8 @@ public static class GameData {
 			c.weaponUpgrades.Add(new WeaponUpgrade {
 				name = type,
 				prices = new List<int> { 150, 300, 600 },
-				ranks = new List<int> { 10, 20, 35 },
+				// a tactical mine's rank is 100 + its chance (%) to stay in the slot once used (PlayerLogic.UsePowerup)
+				ranks = type == PowerUpType.TacticalMine ? new List<int> { 110, 120, 135 } : new List<int> { 10, 20, 35 },
 			});
 		return c;
 	}

@@ -7,6 +7,9 @@ using UnityEngine.UI;
 public static class MenuScenes {
 	public const string DailyBonusScene = "DailyBonus";
 
+	// a build with the on-screen console (host option --console)
+	public static bool ConsoleInBuild;
+
 	static readonly string[] CharacterNames = { "Monk", "Tig", "Shark" };
 
 	// Prefabs are assets: made once (again after EngineHost.Reset).
@@ -38,11 +41,13 @@ public static class MenuScenes {
 		GameObject go = Build.Go("OnScreenConsole");
 		OnScreenConsole console = go.AddComponent<OnScreenConsole>();
 		console.lineCount = 5;
+		console.enableConsoleInBuild = ConsoleInBuild;
 		Build.Add<Camera>("ConsoleCam", go);
 		GameObject canvas = Build.Canvas("Canvas", go);
 		Build.Text("ConsoleText", canvas, "");
 		Build.Toggle("ConsoleToggle", canvas, "Console", true, on => console.ToggleConsole());
-		Build.Ui("LineCountSelector", canvas).AddComponent<InputField>();
+		InputField lineCount = Build.Ui("LineCountSelector", canvas).AddComponent<InputField>();
+		lineCount.textComponent = Build.Text("LineCount", lineCount.gameObject, "");
 		Build.Button("LineCountUpButton", canvas, "+", console.LineCountIncrease);
 		Build.Button("LineCountDownButton", canvas, "-", console.LineCountDecrease);
 	}
@@ -73,9 +78,7 @@ public static class MenuScenes {
 		GameObject canvas = Build.Canvas("DailyBonusCanvas");
 		Build.Text("DailyBonusTitle", canvas, "Daily Bonus");
 
-		// not named "AchievementRewardReceiver": CoinReward hands its coins to one of that name, which gives them to the race's player
 		GameObject rewards = Build.Go("Rewards");
-		rewards.AddComponent<AchievementRewardReceiver>();
 
 		BonusManager manager = Build.Add<BonusManager>("BonusManager");
 		manager.mainMenu = "MainMenu";
@@ -142,12 +145,12 @@ public static class MenuScenes {
 		info.tag = "CharacterInfoUI";
 		menu.charInfo = info;
 
-		Build.Button("PlayButton", canvas, "Play", () => menu.LoadScene("MapSelection"));
+		Build.Key(Build.Button("PlayButton", canvas, "Play", () => menu.LoadScene("MapSelection")), "Play");
 		Build.Button("MultiplayerButton", canvas, "Multiplayer", () => menu.LoadScene("MPScene"));
 		Build.Button("TutorialButton", canvas, "Tutorial", controller.ForceTutorial);
-		Build.Button("AchievementsButton", canvas, "Achievements", menu.ShowAchievments);
+		Build.Key(Build.Button("AchievementsButton", canvas, "Achievements", menu.ShowAchievments), "Achievements");
 		GameObject options = Options(canvas, menu);
-		Build.Button("OptionsButton", canvas, "Options", Show(options, true));
+		Build.Key(Build.Button("OptionsButton", canvas, "Options", Show(options, true)), "Options");
 		Build.Button("QuitButton", canvas, "Quit", menu.Quit);
 		FacebookButton(canvas);
 
@@ -165,7 +168,7 @@ public static class MenuScenes {
 		Build.Toggle("ToggleSound", options, "Sound", true, menu.SetSound);
 		Build.Toggle("ToggleMusic", options, "Music", true, menu.SetMusic);
 		Build.Toggle("ToggleVFX", options, "Effects", true, menu.SetVFX);
-		Build.Button("CloseOptionsButton", options, "Back", Show(options, false));
+		Build.Key(Build.Button("CloseOptionsButton", options, "Back", Show(options, false)), "Back");
 		return options;
 	}
 
@@ -188,7 +191,7 @@ public static class MenuScenes {
 		GameObject[] panels = new GameObject[tabs.Length];
 		for (int i = 0; i < tabs.Length; i++) {
 			int shown = i;
-			Build.Button(tabs[i] + "Tab", garage, tabs[i], () => { for (int j = 0; j < panels.Length; j++) panels[j].SetActive(j == shown); });
+			Build.Key(Build.Button(tabs[i] + "Tab", garage, tabs[i], () => { for (int j = 0; j < panels.Length; j++) panels[j].SetActive(j == shown); }), tabs[i]);
 		}
 		for (int i = 0; i < tabs.Length; i++) panels[i] = Build.Ui(tabs[i] + "Panel", garage, i == 0, 800, 400);
 
@@ -198,7 +201,7 @@ public static class MenuScenes {
 		mount.padLock = Build.Image("padLock", karts).gameObject;
 		mount.cartIcon = Build.Image("cartIcon", karts).gameObject;
 		mount.price = Build.Text("KartPrice", karts, "");
-		mount.buyButton = Build.Button("BuyKartButton", karts, "Buy", mount.Buy);
+		mount.buyButton = Build.Key(Build.Button("BuyKartButton", karts, "Buy", mount.Buy), "Buy");
 		mount.useButton = Build.Button("EquipKartButton", karts, "Equip", mount.Use);
 		mount.useEquiptText = Label(mount.useButton);
 		mount.equippedSprite = Build.Sprite();
@@ -229,7 +232,7 @@ public static class MenuScenes {
 			ui.description = Build.Text(ui.name + "Description", ui.gameObject, "");
 			ui.icon = Build.Image(ui.name + "Icon", ui.gameObject);
 			ui.price = Build.Text(ui.name + "Price", ui.gameObject, "");
-			ui.buyButton = Build.Button(ui.name + "BuyButton", ui.gameObject, "Buy", ui.Buy);
+			ui.buyButton = Build.Key(Build.Button(ui.name + "BuyButton", ui.gameObject, "Buy", ui.Buy), "Buy");
 			packs.packUis[i] = ui;
 		}
 
@@ -244,7 +247,7 @@ public static class MenuScenes {
 			ui.description = Build.Text(codes[i] + "Description", ui.gameObject, "");
 			ui.icon = Build.Image(codes[i] + "Icon", ui.gameObject);
 			ui.price = Build.Text(codes[i] + "Price", ui.gameObject, "");
-			ui.buyButton = Build.Button(codes[i] + "BuyButton", ui.gameObject, "Buy", ui.Buy);
+			ui.buyButton = Build.Key(Build.Button(codes[i] + "BuyButton", ui.gameObject, "Buy", ui.Buy), "Buy");
 			bonuses.bonusesUIs[i] = ui;
 		}
 	}
@@ -265,10 +268,10 @@ public static class MenuScenes {
 			ui.description = Build.Text(ids[i] + "Description", ui.gameObject, "");
 			ui.icon = Build.Image(ids[i] + "Icon", ui.gameObject);
 			ui.price = Build.Text(ids[i] + "Price", ui.gameObject, "");
-			Build.Button(ids[i] + "BuyButton", ui.gameObject, "Buy", ui.Buy);
+			Build.Key(Build.Button(ids[i] + "BuyButton", ui.gameObject, "Buy", ui.Buy), "Buy");
 			setup.bundles[i] = ui;
 		}
-		Build.Button("CloseBuyCoinsButton", layer, "Back", menu.PurchaseSilverOff);
+		Build.Key(Build.Button("CloseBuyCoinsButton", layer, "Back", menu.PurchaseSilverOff), "Back");
 	}
 
 	// Not enough coins, confirm purchase, equip now?, failed multiplayer connection.
@@ -276,29 +279,29 @@ public static class MenuScenes {
 		GameObject error = Build.Ui("CoinsErrorPopUp", canvas);
 		error.tag = "CoinsErrorPopUpUI";
 		menu.SilverCoinsErrorPopup = error;
-		Build.Text("NotEnoughCoins", error, "Not enough coins!");
+		Build.Key(Build.Text("NotEnoughCoins", error, "Not enough coins!"), "NotEnoughCoins");
 		Button getCoins = Build.Button("GetCoinsButton", error, "Buy coins", menu.PurchaseSilver);
 		getCoins.onClick.AddListener(Show(error, false));
 		Build.Button("CloseCoinsErrorButton", error, "OK", Show(error, false));
 
 		GameObject confirm = Build.Ui("ConfirmPurchasePopUp", canvas);
 		confirm.tag = "ConfirmPurchasePopUp";
-		Build.Text("ConfirmPurchaseQuestion", confirm, "Buy this item?");
+		Build.Key(Build.Text("ConfirmPurchaseQuestion", confirm, "Buy this item?"), "ConfirmPurchase");
 		confirm.AddComponent<SetConfirmPurchaseText>().text = Build.Text("ConfirmPurchasePrice", confirm, "");
-		Button yes = Build.Button("ConfirmBuyButton", confirm, "Yes", menu.Buy);
+		Button yes = Build.Key(Build.Button("ConfirmBuyButton", confirm, "Yes", menu.Buy), "Yes");
 		yes.onClick.AddListener(Show(confirm, false));
-		Build.Button("CancelBuyButton", confirm, "No", Show(confirm, false));
+		Build.Key(Build.Button("CancelBuyButton", confirm, "No", Show(confirm, false)), "No");
 
 		GameObject equip = Build.Ui("EquipPopUp", canvas, false);
 		menu.doYouWantToEquipScreen = equip;
-		Build.Text("EquipQuestion", equip, "Equip it now?");
-		Button equipYes = Build.Button("EquipYesButton", equip, "Yes", menu.EquiptCallback);
+		Build.Key(Build.Text("EquipQuestion", equip, "Equip it now?"), "EquipNow");
+		Button equipYes = Build.Key(Build.Button("EquipYesButton", equip, "Yes", menu.EquiptCallback), "Yes");
 		equipYes.onClick.AddListener(Show(equip, false));
-		Build.Button("EquipNoButton", equip, "No", Show(equip, false));
+		Build.Key(Build.Button("EquipNoButton", equip, "No", Show(equip, false)), "No");
 
 		GameObject failed = Build.Ui("MultiplayerFailedPopUp", canvas, false);
 		controller.failedMultiplayerConnection = failed;
-		Build.Text("MultiplayerFailed", failed, "Could not connect to the online game.");
+		Build.Key(Build.Text("MultiplayerFailed", failed, "Could not connect to the online game."), "MultiplayerFailed");
 		Build.Button("CloseMultiplayerFailedButton", failed, "OK", Show(failed, false));
 	}
 
@@ -367,7 +370,7 @@ public static class MenuScenes {
 		ui.description = Build.Text("HonkDescription", honkPrefab, "");
 		ui.icon = Build.Image("HonkIcon", honkPrefab);
 		ui.price = Build.Text("HonkPrice", honkPrefab, "");
-		ui.buyButton = Build.Button("BuyHonkButton", honkPrefab, "Buy", ui.Buy);
+		ui.buyButton = Build.Key(Build.Button("BuyHonkButton", honkPrefab, "Buy", ui.Buy), "Buy");
 		ui.useButton = Build.Button("EquipHonkButton", honkPrefab, "Equip", ui.Use);
 		ui.useEquiptText = Label(ui.useButton);
 		Build.Button("TestHonkButton", honkPrefab, "Test", ui.Test);
@@ -385,7 +388,7 @@ public static class MenuScenes {
 		ui.description = Build.Text("WeaponDescription", weaponPrefab, "");
 		ui.icon = Build.Image("WeaponIcon", weaponPrefab);
 		ui.price = Build.Text("WeaponPrice", weaponPrefab, "");
-		ui.buyButton = Build.Button("BuyWeaponButton", weaponPrefab, "Buy", ui.Buy);
+		ui.buyButton = Build.Key(Build.Button("BuyWeaponButton", weaponPrefab, "Buy", ui.Buy), "Buy");
 		ui.useButton = Build.Button("EquipWeaponButton", weaponPrefab, "Equip", ui.Use);
 		ui.useEquiptText = Label(ui.useButton);
 		ui.equippedSprite = Build.Sprite();
@@ -450,7 +453,7 @@ public static class MenuScenes {
 			panel.SetActive(false);
 			mapUI.areas.Add(area);
 		}
-		Build.Button("BackButton", canvas, "Back", mapUI.Back);
+		Build.Key(Build.Button("BackButton", canvas, "Back", mapUI.Back), "Back");
 
 		GameObject done = Build.Ui("CupCompletion", canvas);
 		CupCompletion completion = done.AddComponent<CupCompletion>();
@@ -487,6 +490,6 @@ public static class MenuScenes {
 		GameObject canvas = Build.Canvas("LoadingCanvas");
 		LoadingManager loading = Build.Add<LoadingManager>("LoadingManager", canvas);
 		loading.skin = new GUIStyle { fontSize = 32 };
-		loading.button = Build.Button("LoadingBar", canvas, "Loading...", null);
+		loading.button = Build.Key(Build.Button("LoadingBar", canvas, "Loading...", null), "Loading");
 	}
 }

@@ -10,6 +10,7 @@ public static class Program {
 	public const float Step = 1f / 30f;
 
 	public static void Main(string[] args) {
+		MenuScenes.ConsoleInBuild = Array.IndexOf(args, "--console") >= 0;
 		Start();
 		string line;
 		while(!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
@@ -54,6 +55,11 @@ public static class Program {
 			EngineHost.PressKey(KeyCode.Alpha0 + key);
 			Frames(1);
 			return true;
+		case "hold":
+			string[] held = arg.Split(' ');
+			if(held.Length != 2 || !float.TryParse(held[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number)) break;
+			Hold(held[0], number);
+			return true;
 		case "wait":
 			if(!isNumber) break;
 			Frames(Mathf.CeilToInt(number / Step));
@@ -92,6 +98,21 @@ public static class Program {
 		} else {
 			target.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 		}
+		Frames(1);
+		return true;
+	}
+
+	// A finger kept on a hold button (honk, nitro) for that many seconds, then lifted.
+	public static bool Hold(string name, float seconds) {
+		GameObject target = EngineHost.SceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		HoldButton button = target == null ? null : target.GetComponent<HoldButton>();
+		if(button == null) {
+			Console.WriteLine("no hold button on screen: " + name);
+			return false;
+		}
+		button.onDown.Invoke();
+		Frames(Mathf.CeilToInt(seconds / Step));
+		button.onUp.Invoke();
 		Frames(1);
 		return true;
 	}

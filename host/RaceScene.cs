@@ -373,7 +373,11 @@ public static class RaceScene {
 		honk.onDown.AddListener(game.PlayerHonk);
 		honk.onUp.AddListener(game.PlayerStopHonk);
 		gui.HonkButton.onClick.AddListener(honk.Down);
-		gui.NitroButton = Build.Button("NitroButton", hud, "Nitro", game.PlayerGearUp);
+		gui.NitroButton = Build.Button("NitroButton", hud, "Nitro", null);
+		HoldButton nitro = gui.NitroButton.gameObject.AddComponent<HoldButton>();
+		nitro.onDown.AddListener(game.PlayerGearUp);
+		nitro.onUp.AddListener(game.PlayerResetGear);
+		gui.NitroButton.onClick.AddListener(nitro.Down);
 		gui.NitroButton.GetComponent<RectTransform>().sizeDelta = new Vector2(60, 200);
 		for (int i = 0; i < 2; i++) {
 			int slot = i;
@@ -411,8 +415,8 @@ public static class RaceScene {
 		paused.pausedUI = Build.Ui("PausePanel", canvas, false);
 		paused.campaignMenuScene = "MapSelection";
 		paused.soundControllers = new AudioSource[0];
-		Build.Text("PausedText", paused.pausedUI, "Paused");
-		Build.Button("ResumeButton", paused.pausedUI, "Resume", paused.ResumeGame);
+		Build.Key(Build.Text("PausedText", paused.pausedUI, "Paused"), "Pause");
+		Build.Key(Build.Button("ResumeButton", paused.pausedUI, "Resume", paused.ResumeGame), "Resume");
 		paused.allSounds = Build.Toggle("SoundToggle", paused.pausedUI, "Sound", true, on => paused.ToggleAllSounds());
 		paused.musicSounds = Build.Toggle("MusicToggle", paused.pausedUI, "Music", true, on => paused.ToggleMusicSounds());
 		paused.accelerometerToggle = Build.Toggle("AccelerometerToggle", paused.pausedUI, "Tilt to steer", false, on => InputManager.instance.AccelerometerSource(on));
@@ -423,9 +427,9 @@ public static class RaceScene {
 		end.position = Build.Text("ResultPositionText", end.endOfGameUI, "");
 		end.reward = Build.Text("RewardText", end.endOfGameUI, "");
 		end.rewardTotal = Build.Text("RewardTotalText", end.endOfGameUI, "");
-		end.nextButton = Build.Button("NextButton", end.endOfGameUI, "Next", end.NextLevel);
-		end.replayButton = Build.Button("ReplayButton", end.endOfGameUI, "Replay", end.Reset);
-		end.storeButton = Build.Button("StoreButton", end.endOfGameUI, "Store", end.Store);
+		end.nextButton = Build.Key(Build.Button("NextButton", end.endOfGameUI, "Next", end.NextLevel), "Next");
+		end.replayButton = Build.Key(Build.Button("ReplayButton", end.endOfGameUI, "Replay", end.Reset), "Restart");
+		end.storeButton = Build.Key(Build.Button("StoreButton", end.endOfGameUI, "Store", end.Store), "Garage");
 		Build.Button("ShareButton", end.endOfGameUI, "Share", end.FacebookPost);
 		end.postTournamentScene = "MapSelection";
 		end.storeScene = "MainMenu";
@@ -467,7 +471,7 @@ public static class RaceScene {
 	}
 }
 
-// Stands in for the honk button's EventTrigger (pointer down: honk, pointer up: stop): a tap holds it until the end of the next frame.
+// Stands in for the EventTrigger of the honk and nitro buttons (pointer down, pointer up): a tap holds it until the end of the next frame, Program.Hold longer.
 public class HoldButton : MonoBehaviour {
 	public UnityEvent onDown = new UnityEvent();
 	public UnityEvent onUp = new UnityEvent();

@@ -1,4 +1,4 @@
-// Every scene of the game, registered with the engine under the name Application.LoadLevel uses.
+// Every scene of the game, registered with the engine under the name Application.LoadLevel uses; and the app's products in the store.
 using UnityEngine;
 
 public static class Scenes {
@@ -9,5 +9,6 @@ public static class Scenes {
 		EngineHost.RegisterScene("MapSelection", MenuScenes.MapSelection);
 		EngineHost.RegisterScene("IntLoadingLevel", MenuScenes.IntLoadingLevel);
 		RaceScene.Register();
+		GameData.ListProducts();
 	}
 }

@@ -166,7 +166,7 @@ public abstract class AILogic : PlayerBase {
         float min;
         float max;
 
-        float threshold = 2.0f;
+        float threshold = 2.0f / mySpline.Length;
 
         //If were not already, start dodging tactics
         //note This should be optimized, but this is the most understandable way of how I created the AI

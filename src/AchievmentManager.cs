@@ -33,6 +33,9 @@ public class AchievmentManager : Singleton<AchievmentManager>
 			elem = new DictionaryElement<string,int>();
 			elem.key = key;
 			progress.Add(elem);
+			FacebookManager facebook = FindObjectOfType<FacebookManager>();
+			if(facebook != null)
+				facebook.AddAchievement(key);
 		}
 		elem.value++;
 	}

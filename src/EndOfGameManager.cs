@@ -293,6 +293,8 @@ public class EndOfGameManager : Singleton<EndOfGameManager>
 		else
 		{
 			GlobalInformation.instance.campainNodeId = nextNode.id;
+			GlobalInformation.instance.SelectedGameMode = nextNode.mode;
+			GlobalInformation.instance.bonusReward = nextNode.reward;
 			nextLevel = nextNode.track;
 		}
 

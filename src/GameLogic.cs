@@ -115,7 +115,7 @@ public class GameLogic : MonoBehaviour {
 	public void PlayerUsePowerup(int pos)
     {
         ThePlayer.UsePowerup(pos);
-        powerUpUsed = true;
+        powerUpUsed = ThePlayer.PowerUpEquipped[pos] == null;
     }
 
 	public void PlayerGearDown()

@@ -79,7 +79,7 @@ public class GlobalInformation : Singleton<GlobalInformation>
 
         if (elem != null)
         {
-            if (elem.value < thisTime)
+            if (elem.value > thisTime)
             {
                 elem.value = thisTime;
                 SaveMyValues();

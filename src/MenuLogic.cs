@@ -52,6 +52,7 @@ public class MenuLogic : MonoBehaviour
         {
             optionsUI.transform.FindChild("ToggleSound").GetComponent<Toggle>().isOn = Singleton<GlobalInformation>.instance.TheOptions.sound;
             optionsUI.transform.FindChild("ToggleMusic").GetComponent<Toggle>().isOn = Singleton<GlobalInformation>.instance.TheOptions.music;
+            optionsUI.transform.FindChild("ToggleVFX").GetComponent<Toggle>().isOn = Singleton<GlobalInformation>.instance.TheOptions.vfx;
 			optionsUI.SetActive(false);
 		}	
 		
@@ -157,6 +158,7 @@ public class MenuLogic : MonoBehaviour
 		if(firstTimeVisit)
         {
 			ProcessFirstCharUnlock (temp.myID);
+			selectedCharTemp = character;
 			RefreshOnCharChange();
 		}
         else 
@@ -301,6 +303,8 @@ public class MenuLogic : MonoBehaviour
 	
 	public void SetFlagMultiPlayer () {
 		StateTracker.g.flag_isMultiplayer = true;
+		Singleton<GlobalInformation>.instance.SinglePlayer = false;
+		Singleton<GlobalInformation>.instance.SaveMyValues();
 		OnScreenConsole.g.Write("Flag_IsMultiPlayer = "+StateTracker.g.flag_isMultiplayer.ToString());
 	}
 

@@ -197,7 +197,7 @@ public class PlayerLogic : PlayerBase
                 if (GameLogic.Instance.playersInPosition[positions] == GameLogic.Instance.ThePlayer || GameLogic.Instance.playersInPosition[positions - 1] == GameLogic.Instance.ThePlayer)
                 {
                     OnScreenConsole.g.Write("PlayerLogic::LapFinished - GameLogic.Instance.playersInPosition [positions] == GameLogic.Instance.ThePlayer || GameLogic.Instance.playersInPosition [positions - 1] == GameLogic.Instance.ThePlayer");
-                    Singleton<EndOfGameManager>.instance.EndOfGame();                    
+                    EndMatch();                    
                 }
                 else
                 {
@@ -239,7 +239,7 @@ public class PlayerLogic : PlayerBase
 
     public void GetDrunk()
     {
-        float duration = 0;
+        float duration = GetComponentInChildren<PowerUpDrunk>().Duration;
         for (int i = 0; i < PowerUpList.Count; i++)
         {
             if (PowerUpList[i].GetType() == typeof(PowerUpDrunk))

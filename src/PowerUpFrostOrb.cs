@@ -33,6 +33,7 @@ public class PowerUpFrostOrb : PowerUp {
         projectileToFire.position = user.characterLogic.MySplinePos + user.characterLogic.MySpeed * 0.2f;
         projectileToFire.endPosition = s.Length;
         projectileToFire.timeout = duration;
+        projectileToFire.MyCreator = user;
         projectileToFire.canHitCreator = false;
         projectileToFire.Invoke("SetHitCreator", 2.0f);
         projectileToFire.Init();

@@ -25,6 +25,7 @@ public class PowerupSMine : PowerupMine{
         mineRef.position = usrPos - 3f;
         mineRef.objectSpeed = MovSpeed;
         mineRef.timeout = this.duration;
+        mineRef.MyCreator = user;
         mineRef.canHitCreator = false;
         mineRef.Invoke("SetHitCreator", 2.0f);
         mineRef.Init();

@@ -9,13 +9,13 @@ public class SetConfirmPurchaseText : Singleton<SetConfirmPurchaseText> {
 		text.text = string.Format(LanguageManager.Instance.GetTextValue("Price"), GetCost());
 	}
 
-	// a character not yet bought whose info is shown is the one being bought (as MenuLogic.Buy decides)
+	// the character whose info is shown is being bought when MenuLogic.SelectCharacter asked for it: not owned and affordable
 	int GetCost() {
 		MenuLogic menu = MenuLogic.Instance;
 		if(menu.charInfo != null) {
 			for(int i = 0; i < menu.characters.Count; ++i) {
 				Character c = CustomizationManager.instance.GetCharacter(menu.characters[i].myID);
-				if(!c.isPurchased && menu.charInfo.text == LanguageManager.Instance.GetTextValue(menu.characters[i].charInfo))
+				if(!c.isPurchased && menu.HaveSilverToSpend(c.price) && menu.charInfo.text == LanguageManager.Instance.GetTextValue(menu.characters[i].charInfo))
 					return c.price;
 			}
 		}

@@ -85,7 +85,7 @@ public class TimeBomb : MonoBehaviour {
             AchievmentManager.instance.AddAchievment(AchievmentType.HitWithBombBox);
         }
 
-        if (player == GameLogic.Instance.ThePlayer) {
+        if (player.playerLogic == GameLogic.Instance.ThePlayer) {
             AchievmentManager.instance.AddAchievment(AchievmentType.DamagedByBombBox);
         }
 

@@ -93,7 +93,6 @@ public class GarageTests : GameTest {
 		Program.Click("CloseCoinsErrorButton");
 		Program.Click("UpgradesTab");
 		Buy("UpgradeButton 1");
-		Program.Click("CloseCoinsErrorButton");
 		Buy("UpgradeButton 1");
 		Assert.Contains("NotEnoughCoins", ScreenText);
 		Assert.Equal(100, Info.SilverCoins);

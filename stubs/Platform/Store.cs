@@ -4,15 +4,22 @@ using System.Collections.Generic;
 namespace Platform {
 	public static class Store {
 		static readonly List<string> paid = new List<string>();
+		static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
 
 		// for tests only: one payment for the product, used up by the next Purchase of it
 		public static void MarkPaid(string productCode) {
 			paid.Add(productCode);
 		}
 
-		// the store gives no prices here
+		// a product as the app's store listing holds it
+		public static void AddProduct(string productCode, string price) {
+			prices[productCode] = price;
+		}
+
+		// the listed price; null for a product the store does not sell
 		public static string GetPrice(string productCode) {
-			return null;
+			string price;
+			return prices.TryGetValue(productCode, out price) ? price : null;
 		}
 
 		public static void Purchase(string productCode, System.Action onPurchased) {

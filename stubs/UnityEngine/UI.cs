@@ -75,6 +75,11 @@ namespace UnityEngine.UI {
 	}
 
 	public class InputField : Selectable {
-		public string text = "";
+		public Text textComponent;
+		string value = "";
+		public string text {
+			get { return value; }
+			set { this.value = value; if (textComponent != null) textComponent.text = value; }
+		}
 	}
 }

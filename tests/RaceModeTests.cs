@@ -1,0 +1,175 @@
+using System.Linq;
+using SmartLocalization;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// AI racers, Elimination and Time Attack, the pause panel, the first race's tutorial, the race camera and the online match.
+public class RaceModeTests : GameTest {
+	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
+	GameLogic Game { get { return GameLogic.Instance; } }
+	PlayerLogic Me { get { return Game.ThePlayer; } }
+	PlayerLogic[] Ais { get { return Game.racers.Where(r => r != Me).ToArray(); } }
+	Spline Lane(int i) { Track t = Game.startupTrack; return new[] { t.mainTrackLeft, t.mainTrackCenter, t.mainTrackRight }[i]; }
+
+	void NewPlayer() {
+		Program.Start();
+		foreach (string b in new[] { "Title", "ContinueButton", "PickMonkButton" }) Program.Click(b);
+		Program.Frames(70);
+	}
+
+	// VTREE, what NodeUI.Select sets for that node of the first cup, the loading screen, and on past the countdown.
+	void Race(int node) {
+		Random.InitState(node);
+		Program.Start();
+		Node n = Info.campainMap.GetArea(0).GetNode(node);
+		Info.campainNodeId = node;
+		Info.bonusReward = n.reward;
+		Info.SelectedGameMode = n.mode;
+		PlayerPrefs.SetString("LoadingLevel", n.track);
+		Info.SaveMyValues();
+		Application.LoadLevel("IntLoadingLevel");
+		Program.Frames(112);
+	}
+
+	// Only the player and these AI karts on a track without boxes.
+	void Only(params PlayerLogic[] keep) {
+		foreach (PlayerLogic r in Ais) if (!keep.Contains(r)) r.gameObject.SetActive(false);
+		foreach (string b in new[] { "PickupBoxes", "BombBoxes" }) GameObject.Find(b).SetActive(false);
+	}
+
+	void Place(PlayerLogic p, int lane, float pos) { Game.PositionPlayerInTrack(p, lane, pos); }
+	void Wait(float seconds) { Program.Run("wait " + seconds); }
+	bool Until(System.Func<bool> done, float seconds = 5) {
+		for (int i = 0; i < seconds * 30 && !done(); i++) Program.Frames(1);
+		return done();
+	}
+	string Text(string name) { GameObject go = GameObject.Find(name); return go == null ? null : go.GetComponent<Text>().text; }
+	string Lang(string key) { return LanguageManager.Instance.GetTextValue(key); }
+	bool Fired(PlayerLogic by) { return Object.FindObjectsOfType<ObstacleAI>().Any(o => o.MyCreator == by); }
+
+	// ---- 5. AI racers
+
+	[Fact]
+	public void AiRacersDriveSwitchLanesUseNitroAndFireAtRivals() {
+		Race(0);
+		bool switched = false, nitro = false, fired = false;
+		Spline[] lanes = Ais.Select(a => a.characterLogic.MySpline).ToArray();
+		for (int f = 0; f < 45 * 30; f++) {
+			Program.Frames(1);
+			PlayerLogic[] ais = Ais;
+			switched |= ais.Where((a, i) => a.characterLogic.MySpline != lanes[i]).Any();
+			nitro |= ais.Any(a => a.characterLogic.MyGear == 1);
+			fired |= Object.FindObjectsOfType<ObstacleAI>().Any(o => o.MyCreator != null && o.MyCreator.isAi);
+		}
+		Assert.True(Ais.All(a => a.CurrentLap >= 1));
+		Assert.True(switched && nitro && fired);
+	}
+
+	[Fact]
+	public void LockedAiDodgesIntoAFreeLaneUnlessDrunk() {
+		Race(0);
+		PlayerLogic ai = Ais[0], beside = Ais[1];
+		Only(ai, beside);
+		beside.kartAI.enabled = false;
+		ai.kartAI.dodgeChance = 0;
+		Place(ai, 1, 10);
+		Place(beside, 0, 10);
+		Place(Me, 2, 150);
+		beside.characterLogic.MySpeed = ai.characterLogic.MySpeed;
+		ai.MustLeaveLane();
+		Assert.True(Until(() => ai.characterLogic.MyNextSpline != null && ai.characterLogic.MyNextSpline != Lane(1), 1));
+		Assert.Equal(Lane(2), ai.characterLogic.MyNextSpline);
+
+		ai.LeaveLane = false;
+		Wait(1);
+		Spline lane = ai.characterLogic.MySpline;
+		ai.GetDrunk();
+		ai.MustLeaveLane();
+		Assert.True(ai.kartAI.InStupidMode());
+		Wait(3);
+		Assert.Equal(lane, ai.characterLogic.MySpline);
+		Assert.True(Until(() => ai.characterLogic.MySpline != lane, 3));
+	}
+
+	[Fact]
+	public void AiFiresRocketsAtARacerAheadAndLaysMinesForOneBehind() {
+		Race(0);
+		PlayerLogic ai = Ais[0];
+		Only(ai);
+		Place(ai, 1, 100);
+		Place(Me, 1, 40);
+		ai.EquipPower(0, ai.GetComponentInChildren<PowerUpMissile>());
+		Wait(2);
+		Assert.NotNull(ai.PowerUpEquipped[0]);
+		Assert.False(Fired(ai));
+
+		Place(Me, 1, ai.characterLogic.MySplinePos + 60);
+		Assert.True(Until(() => ai.PowerUpEquipped[0] == null, 2));
+		Assert.True(Fired(ai));
+
+		Wait(6);
+		Place(ai, 1, 150);
+		Place(Me, 1, 100);
+		ai.EquipPower(1, ai.GetComponentInChildren<PowerupMine>());
+		Assert.True(Until(() => ai.PowerUpEquipped[1] == null, 2));
+		Assert.Contains(Object.FindObjectsOfType<ExplodableObstacleAI>(), o => o.MyCreator == ai && o.position < ai.characterLogic.MySplinePos);
+	}
+
+	// ---- 6. Elimination and Time Attack
+
+	// The player just before the finish line, then on until its lap is counted.
+	void EndLap() {
+		int lap = Me.CurrentLap;
+		Me.characterLogic.MySplinePos = Me.characterLogic.MySpline.Length - 15;
+		Until(() => Me.CurrentLap > lap || GameObject.Find("EndOfGamePanel") != null, 3);
+	}
+
+	[Fact]
+	public void EliminationDropsTheLastTwoAtEachOfThePlayersLapsUntilTheWin() {
+		Race(1);
+		Assert.Equal(2, Game.nLaps);
+		Assert.Equal("1/3", Text("LapText"));
+		for (int left = 4; left >= 2; left -= 2) {
+			Wait(1);
+			PlayerLogic[] lastTwo = Game.playersInPosition.Skip(left).ToArray();
+			EndLap();
+			Assert.Equal(left, Game.racers.Count);
+			Assert.Empty(Game.racers.Intersect(lastTwo));
+			Wait(2.5f);
+			Assert.True(lastTwo.All(r => r == null));
+		}
+		Assert.Equal("3/3", Text("LapText"));
+		EndLap();
+		Assert.Equal(Lang("PositionFirst"), Text("ResultPositionText"));
+		Assert.Equal(1, Info.wins);
+	}
+
+	[Fact]
+	public void EliminationEndsTheRaceOnceWhenThePlayerIsAmongTheLastTwo() {
+		Race(1);
+		foreach (PlayerLogic ai in Ais) ai.CurrentLap = 1;
+		Wait(1);
+		EndLap();
+		Assert.Equal(Lang("PositionSixth"), Text("ResultPositionText"));
+		int coins = Info.SilverCoins;
+		for (int i = 0; i < 3; i++) EndLap();
+		Assert.Equal(1, Info.losses);
+		Assert.Equal(coins, Info.SilverCoins);
+	}
+
+	[Fact]
+	public void TimeAttackRacesTheClockAloneAndPlacesByTime() {
+		Race(3);
+		Assert.Single(Game.racers);
+		Assert.Equal("1/1", Text("LapText"));
+		Assert.Null(GameObject.Find("PositionText"));
+		Wait(3);
+		Assert.Equal(Game.raceTime.ToString("0"), Text("TimerText"));
+		Assert.True(Game.raceTime > 3);
+		Game.raceTime = 19;
+		EndLap();
+		Assert.Equal(Lang("PositionSecond"), Text("ResultPositionText"));
+		Assert.Equal(2, Info.campainMap.GetArea(0).GetNode(3).placement);
+	}
+}

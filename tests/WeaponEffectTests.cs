@@ -1,0 +1,254 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Mines, boosts, shields and the weapons that touch every kart: each one put on the use button, tapped, and seen working in a race.
+public class WeaponEffectTests : GameTest {
+	PlayerLogic Me { get { return GameLogic.Instance.ThePlayer; } }
+	CharacterLogic MyKart { get { return Me.characterLogic; } }
+	PlayerLogic[] Others { get { return Object.FindObjectsOfType<PlayerLogic>().Where(p => p != Me).ToArray(); } }
+	Button UseButton(int i) { return GUILogic.Instance.UseButtons[i]; }
+
+	// A new player (Monk) who bought and equipped the weapon in that row of the garage's weapons for sale (0: none)
+	// and bought a rank on the upgrade row given, in the first race, a second after the start.
+	void Race(int row, int upgrade = 0) {
+		Random.InitState(1);
+		Load("VTREE");
+		Program.Click("Title");
+		Program.Click("ContinueButton");
+		Program.Click("PickMonkButton");
+		Program.Frames(70);
+		Program.Click("SkipTutorialButton");
+		if (row > 0) {
+			Singleton<GlobalInformation>.instance.SilverCoins = 1000;
+			Program.Click("WeaponsTab");
+			Program.Click("BuyWeaponButton " + row);
+			Program.Click("ConfirmBuyButton");
+			Program.Click("EquipYesButton");
+		}
+		if (upgrade > 0) {
+			Program.Click("UpgradesTab");
+			Program.Click("UpgradeButton " + upgrade);
+			Program.Click("ConfirmBuyButton");
+		}
+		Program.Click("PlayButton");
+		Program.Click("Cup1Button");
+		Program.Click("Cup1Race1Button");
+		Program.Run("wait 5");
+	}
+
+	// Key 1-5 puts the player's weapon of that type (rocket, mine, lucky charm, boost, special) on the first use button; a tap uses it.
+	// Returns where a mine is laid: 3 behind the kart.
+	float Use(int key) {
+		Program.Run("key " + key);
+		Assert.True(UseButton(0).interactable);
+		float spot = MyKart.MySplinePos - 3;
+		Program.Click("UseButton0");
+		return spot;
+	}
+
+	// Waits for an AI kart close behind in the player's lane, then lays the mine for it.
+	PlayerLogic LayForFollower(int key = 2) {
+		for (int i = 0; i < 900; i++, Program.Frames(1)) {
+			PlayerLogic next = Others.FirstOrDefault(p => p.characterLogic.MySpline == MyKart.MySpline && !MyKart.LaneSwapping && !p.characterLogic.LaneSwapping
+				&& MyKart.MySplinePos - p.characterLogic.MySplinePos is > 4 and < 8 && !p.characterLogic.hitMode);
+			if (next == null) continue;
+			Use(key);
+			return next;
+		}
+		throw new Xunit.Sdk.XunitException("no kart came behind");
+	}
+
+	// Puts the player's kart a step before that spot of its lane: it runs onto what lies there.
+	void BackTo(float spot) {
+		MyKart.MySplinePos = spot - 1;
+		Program.Frames(2);
+	}
+
+	ObstacleAI MyMine { get { return Object.FindObjectsOfType<ObstacleAI>().First(o => o.MyCreator == Me); } }
+	bool Wears(string visual) { Transform t = Me.transform.FindChild(visual); return t != null && t.gameObject.activeInHierarchy; }
+
+	[Fact]
+	public void MineHitsTheKartThatRunsIntoIt() {
+		Race(0);
+		PlayerLogic follower = LayForFollower();
+		for (int i = 0; i < 15; i++) {
+			System.Console.WriteLine("DBG " + Time.time + " me " + MyKart.MySplinePos + " " + Me.transform.position + " " + MyKart.MySpline.name + " f " + follower.characterLogic.MySplinePos + " " + follower.transform.position + follower.characterLogic.MySpline.name + " " + follower.characterLogic.hitMode + " " + follower.characterLogic.IsIntangible() + follower.characterLogic.IsInvincible() + follower.characterLogic.IsRingOfFire() + string.Join(" ", Object.FindObjectsOfType<ObstacleAI>().Select(o => o.name + o.transform.position)));
+			Program.Frames(1);
+		}
+		Assert.True(follower.characterLogic.hitMode);
+		Assert.False(MyKart.hitMode);
+	}
+
+	[Fact]
+	public void MineSparesItsUserForTwoSecondsOnly() {
+		Race(0);
+		float spot = Use(2);
+		Program.Frames(15);
+		BackTo(spot);
+		Assert.False(MyKart.hitMode);
+		Program.Frames(60);
+		BackTo(spot);
+		Assert.True(MyKart.hitMode);
+	}
+
+	[Fact]
+	public void SlidingMineLaidOnItsUserSparesItAndHitsTheKartBehind() {
+		Race(6);
+		Program.Swipe(Vector3.left);
+		Program.Swipe(Vector3.left);
+		PlayerLogic follower = LayForFollower();
+		Program.Frames(15);
+		Assert.True(follower.characterLogic.hitMode);
+		Assert.False(MyKart.hitMode);
+	}
+
+	[Fact]
+	public void SlidingMineSweepsBetweenTheOuterLanesFasterWithItsRank() {
+		Race(6, 8);
+		Use(2);
+		ObstacleAI mine = MyMine;
+		Assert.True(mine.objectSpeed > 5);
+		Assert.Equal(7, Vector3.Distance(mine.v1, mine.v2), 0);
+		Vector3 from = mine.transform.position;
+		Program.Frames(3);
+		Assert.Equal(mine.objectSpeed * 3 * Program.Step, Vector3.Distance(from, mine.transform.position), 2);
+	}
+
+	[Fact]
+	public void BlockMineHitsTheKartThatRunsIntoIt() {
+		Race(7);
+		PlayerLogic follower = LayForFollower();
+		Program.Frames(15);
+		Assert.True(follower.characterLogic.hitMode);
+	}
+
+	[Fact]
+	public void MonkeyMineHitsTheKartThatRunsIntoIt() {
+		Race(8);
+		PlayerLogic follower = LayForFollower();
+		Program.Frames(15);
+		Assert.True(follower.characterLogic.hitMode);
+	}
+
+	[Fact]
+	public void GoblinMineTakesTheWeaponOfTheKartThatRunsIntoIt() {
+		Race(9);
+		float spot = Use(2);
+		Program.Frames(65);
+		Program.Run("key 1");
+		BackTo(spot);
+		Assert.Null(Me.PowerUpEquipped[0]);
+		Assert.False(UseButton(0).interactable);
+		Assert.False(MyKart.hitMode);
+	}
+
+	[Fact]
+	public void MarshmallowStopsTheNitroOfTheKartThatRunsIntoItForAWhile() {
+		Race(10);
+		float spot = Use(2);
+		Program.Frames(65);
+		BackTo(spot);
+		Program.Click("NitroButton");
+		Assert.Equal(0, MyKart.MyGear);
+		Use(4);
+		Assert.False(MyKart.boostMode);
+		Program.Run("wait 6");
+		Assert.True(MyKart.canBoost);
+	}
+
+	[Fact]
+	public void NitroSpeedsTheUserUpForItsDuration() {
+		Race(0);
+		Use(4);
+		Program.Run("wait 1");
+		Assert.True(MyKart.MySpeed > 30);
+		Program.Run("wait 2.5");
+		Assert.False(MyKart.boostMode);
+	}
+
+	[Fact]
+	public void SuperNitroSpeedsTheUserUpForItsDuration() {
+		Race(12);
+		Use(4);
+		Program.Run("wait 4");
+		Assert.True(MyKart.MySpeed > 30);
+		Program.Run("wait 1.5");
+		Assert.False(MyKart.boostMode);
+	}
+
+	[Fact]
+	public void ShieldKeepsItsUserFromHarmForItsDuration() {
+		Race(13);
+		float spot = Use(2);
+		Program.Frames(65);
+		Use(4);
+		Assert.True(Wears("ShieldVisual"));
+		BackTo(spot);
+		Assert.False(MyKart.hitMode);
+		Program.Run("wait 5");
+		Assert.False(MyKart.IsInvincible());
+		Assert.False(Wears("ShieldVisual"));
+	}
+
+	[Fact]
+	public void RingOfFireBurnsWhatItsUserRunsInto() {
+		Race(14);
+		float spot = Use(2);
+		ObstacleAI mine = MyMine;
+		Program.Frames(65);
+		Use(4);
+		Assert.True(Wears("RingOfFireVisual"));
+		BackTo(spot);
+		Assert.False(MyKart.hitMode);
+		Assert.False(mine.GetComponentInChildren<MeshRenderer>().enabled);
+		Program.Run("wait 5");
+		Assert.False(Wears("RingOfFireVisual"));
+	}
+
+	[Fact]
+	public void JinxHitsItsUser() {
+		Race(11);
+		Use(3);
+		Assert.True(MyKart.hitMode);
+	}
+
+	[Fact]
+	public void HourglassSlowsEveryOtherKart() {
+		Race(0);
+		Use(5);
+		Assert.All(Others, p => Assert.True(p.characterLogic.slowMode));
+		Assert.False(MyKart.slowMode);
+		Assert.False(Singleton<SkateCamera>.instance.GetComponent<GrayscaleEffect>().enabled);
+	}
+
+	[Fact]
+	public void HourglassOfAnotherKartSlowsThePlayerWhoSeesItAndCannotShoot() {
+		Race(0);
+		PlayerLogic other = Others[0];
+		other.GetComponentInChildren<PowerUpSlowAll>().Use(other);
+		Assert.True(MyKart.slowMode);
+		Assert.True(Singleton<SkateCamera>.instance.GetComponent<GrayscaleEffect>().enabled);
+		Program.Run("key 1");
+		Program.Click("UseButton0");
+		Assert.True(UseButton(0).interactable);
+	}
+
+	[Fact]
+	public void BombPartyGivesEveryOtherKartATimeBomb() {
+		Race(17);
+		Use(5);
+		Assert.All(Others, p => Assert.NotNull(p.bombOnMe));
+		Assert.Null(Me.bombOnMe);
+	}
+
+	[Fact]
+	public void MysteryBoxPutsTwoOtherWeaponsOnTheUseButtons() {
+		Race(0);
+		Use(3);
+		PowerUp[] got = Me.PowerUpEquipped;
+		Assert.True(UseButton(0).interactable && UseButton(1).interactable && UseButton(1).gameObject.activeSelf);
+		Assert.True(got[0] != got[1] && !(got[0] is PowerUpMystery) && !(got[1] is PowerUpMystery));
+	}
+}

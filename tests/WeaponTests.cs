@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The rockets and specials: equipped in the garage, put on the use button by the keys 1-5, fired with the button in a race.
+public class WeaponTests : GameTest {
+	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
+	PlayerLogic Me { get { return GameLogic.Instance.ThePlayer; } }
+	SkateCamera Cam { get { return Singleton<SkateCamera>.instance; } }
+
+	// A new player with coins, who buys and equips a weapon, then races Cup 1 race 1 with the chances seeded.
+	void RaceWith(string weapon, int seed = 1) {
+		Load("VTREE");
+		Program.Click("Title");
+		Program.Click("ContinueButton");
+		Program.Click("PickMonkButton");
+		Program.Frames(70);
+		Program.Click("SkipTutorialButton");
+		Info.SilverCoins = 5000;
+		if (weapon != null) {
+			Program.Click("WeaponsTab");
+			var rows = EngineHost.SceneObjects.Where(g => g.name == "BuyWeaponButton" && g.activeInHierarchy).ToList();
+			Program.Click("BuyWeaponButton " + (rows.FindIndex(g => g.transform.parent.GetComponent<WeaponUI>().powerup.Title == weapon) + 1));
+			Program.Click("ConfirmBuyButton");
+			Program.Click("EquipYesButton");
+		}
+		Program.Click("PlayButton");
+		Program.Click("Cup1Button");
+		UnityEngine.Random.InitState(seed);
+		Program.Click("Cup1Race1Button");
+		Program.Frames(150);
+	}
+
+	// Drives on until a kart, not swapping lanes, runs min to max ahead (dir 1) or behind (dir -1) on the player's lane, with the use button ready.
+	PlayerLogic Close(int dir, float min = 3, float max = 8) {
+		for (int i = 0; i < 1500; i++) {
+			PlayerLogic p = Nearest(dir);
+			CharacterLogic me = Me.characterLogic;
+			float gap = p == null ? 0 : Math.Abs(p.characterLogic.MySplinePos - me.MySplinePos);
+			if (gap > min && gap < max && me.CanSwitchLanes() && !me.slowMode && !Hit(Me) && !Hit(p) && p.characterLogic.CanSwitchLanes()) return p;
+			Program.Frames(1);
+		}
+		throw new Exception("no kart came close");
+	}
+
+	void Fire() { Assert.True(Program.Click("UseButton0")); }
+
+	// The nearest kart on the player's lane ahead (dir 1) or behind (dir -1).
+	PlayerLogic Nearest(int dir) {
+		CharacterLogic me = Me.characterLogic;
+		return GameLogic.Instance.racers.Where(r => r != Me && r.characterLogic.MySpline == me.MySpline && (r.characterLogic.MySplinePos - me.MySplinePos) * dir > 0)
+			.OrderBy(r => Math.Abs(r.characterLogic.MySplinePos - me.MySplinePos)).FirstOrDefault();
+	}
+
+	static bool Hit(PlayerLogic p) { return p.characterLogic.hitMode; }
+
+	T[] Flying<T>() where T : ObstacleAI { return UnityEngine.Object.FindObjectsOfType<T>().Where(o => o.name.EndsWith("Projectile")).ToArray(); }
+
+	[Fact]
+	public void MissileHitsTheFirstKartAheadOnTheLane() {
+		RaceWith(null);
+		Program.Run("key 1");
+		Assert.Contains("WeaponNameText: Rocket", ScreenText);
+		PlayerLogic target = Close(1);
+		Fire();
+		Assert.False(GameObject.Find("UseButton0").GetComponent<UnityEngine.UI.Button>().interactable);
+		Program.Frames(10);
+		Assert.True(Hit(target));
+		Assert.False(Hit(Me));
+	}
+
+	[Fact]
+	public void TwinMissilesFireOneAndLeaveAMissileInTheFirstSlot() {
+		RaceWith("TwinMissiles");
+		Program.Run("key 1");
+		PlayerLogic target = Close(1);
+		Fire();
+		PowerUp left = Me.PowerUpEquipped[0];
+		Assert.Equal("Missile", left.Title);
+		Assert.Contains(left, Me.GetComponentsInChildren<PowerUp>());
+		Program.Frames(10);
+		Assert.True(Hit(target));
+		Fire();
+		Assert.Null(Me.PowerUpEquipped[0]);
+		Assert.Equal(2, Flying<ExplodableObstacleAI>().Count(m => m.MyCreator == Me));
+	}
+
+	[Fact]
+	public void AtomicBombHitsEveryKartWithinItsRange() {
+		RaceWith("AtomicBomb");
+		Program.Run("key 5");
+		PlayerLogic target = Close(1);
+		Fire();
+		Program.Frames(5);
+		NukeObstacleAI nuke = Flying<NukeObstacleAI>().Single(n => n.MyCreator == Me);
+		Assert.True(Hit(target));
+		foreach (PlayerLogic p in GameLogic.Instance.racers) {
+			float d = Vector3.Distance(p.transform.position, nuke.transform.position);
+			if (d < nuke.aoeDamageRange) Assert.True(Hit(p));
+			if (d > 2 * nuke.aoeDamageRange) Assert.False(Hit(p));
+		}
+		Assert.True(Hit(Me));
+	}
+
+	[Fact]
+	public void DizzyShotMakesTheKartItHitsStupid() {
+		RaceWith("DizzyShot");
+		Program.Run("key 1");
+		PlayerLogic target = Close(1);
+		Fire();
+		Program.Frames(30);
+		Assert.True(target.kartAI.InStupidMode());
+		Assert.False(Hit(target));
+	}
+
+	[Fact]
+	public void GooShotSlowsTheKartItHits() {
+		RaceWith("GooShot");
+		Program.Run("key 1");
+		PlayerLogic target = Close(1);
+		Fire();
+		Program.Frames(10);
+		Assert.True(target.characterLogic.slowMode);
+		Assert.False(Me.characterLogic.slowMode);
+		Assert.False(Cam.gooeffect.enabled);
+	}
+
+	// An AI kart behind the player fires a dizzy shot, then a goo shot, at it: the player's camera shows each.
+	[Fact]
+	public void ShotsThatHitThePlayerShowOnItsCamera() {
+		RaceWith(null);
+		PlayerLogic ai = Close(-1, 8, 20);
+		ai.EquipPower(0, ai.GetComponentInChildren<PowerUpDrunk>());
+		ai.UsePowerup(0);
+		Program.Frames(30);
+		Assert.True(Cam.GetComponent<VortexEffect>().enabled);
+		Assert.False(Me.characterLogic.slowMode);
+		ai = Close(-1, 8, 20);
+		ai.EquipPower(0, ai.GetComponentInChildren<PowerUpGoo>());
+		ai.UsePowerup(0);
+		Program.Frames(30);
+		Assert.True(Me.characterLogic.slowMode);
+		Assert.True(Cam.gooeffect.enabled);
+		Program.Frames(150);
+		Assert.False(Cam.gooeffect.enabled);
+		Assert.False(Cam.GetComponent<VortexEffect>().enabled);
+	}
+
+	[Fact]
+	public void WarpShotSwapsTheUserAndTheKartItHits() {
+		RaceWith("WarpShot");
+		Program.Run("key 1");
+		PlayerLogic target = Close(1);
+		float mine = Me.characterLogic.MySplinePos, theirs = target.characterLogic.MySplinePos;
+		Fire();
+		Program.Frames(2);
+		Assert.True(Cam.warpEffect.enabled);
+		Assert.InRange(Me.characterLogic.MySplinePos, theirs, theirs + 3);
+		Assert.InRange(target.characterLogic.MySplinePos, mine, mine + 3);
+		Assert.False(Hit(Me) || Hit(target));
+	}
+
+	[Fact]
+	public void FrostOrbSendsOneOrbDownEachLaneSparingItsUser() {
+		RaceWith("FrostOrb");
+		Program.Run("key 5");
+		PlayerLogic target = Close(1);
+		Fire();
+		SlowingObstacleAI[] orbs = Flying<SlowingObstacleAI>().Where(o => o.MyCreator == Me).ToArray();
+		Track track = GameLogic.Instance.startupTrack;
+		Assert.Equal(new[] { track.mainTrackLeft, track.mainTrackCenter, track.mainTrackRight }.OrderBy(s => s.name), orbs.Select(o => o.spline).OrderBy(s => s.name));
+		Assert.All(orbs, o => Assert.False(o.canHitCreator));
+		Program.Frames(10);
+		Assert.True(target.characterLogic.slowMode);
+		Assert.False(Me.characterLogic.slowMode);
+		Program.Frames(60);
+		Assert.All(orbs, o => Assert.True(o.canHitCreator || !o.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void TailMissileHitsTheKartThatRunsIntoIt() {
+		RaceWith("TailMissile");
+		Program.Run("key 1");
+		PlayerLogic behind = Close(-1, 4, 10);
+		Fire();
+		ExplodableObstacleAI tail = UnityEngine.Object.FindObjectsOfType<ExplodableObstacleAI>().Single(t => t.name == "TailMissileProjectile");
+		Assert.InRange(Vector3.Distance(tail.transform.position, Me.transform.position), 2, 4);
+		Program.Frames(30);
+		Assert.True(Hit(behind));
+		Assert.False(Hit(Me));
+	}
+}
