@@ -173,7 +173,7 @@ public class ProgressTests : GameTest {
 	}
 
 	[Fact]
-	public void EveryTextComesFromTheLanguageFile() {
+	public void TextsComeFromTheLanguageFile() {
 		StringWriter log = new StringWriter();
 		TextWriter console = Console.Out;
 		Console.SetOut(log);

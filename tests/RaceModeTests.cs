@@ -131,8 +131,9 @@ public class RaceModeTests : GameTest {
 		Assert.Equal(2, Game.nLaps);
 		Assert.Equal("1/3", Text("LapText"));
 		for (int left = 4; left >= 2; left -= 2) {
+			PlayerLogic[] lastTwo = Ais.Take(2).ToArray();
+			foreach (PlayerLogic ai in lastTwo) { ai.CurrentLap = 0; ai.characterLogic.MySplinePos = 0; }
 			Wait(1);
-			PlayerLogic[] lastTwo = Game.playersInPosition.Skip(left).ToArray();
 			EndLap();
 			Assert.Equal(left, Game.racers.Count);
 			Assert.Empty(Game.racers.Intersect(lastTwo));
@@ -171,5 +172,119 @@ public class RaceModeTests : GameTest {
 		EndLap();
 		Assert.Equal(Lang("PositionSecond"), Text("ResultPositionText"));
 		Assert.Equal(2, Info.campainMap.GetArea(0).GetNode(3).placement);
+	}
+
+	// ---- 8. Pause
+
+	class PauseProbe : MonoBehaviour {
+		public string heard = "";
+		void OnPauseGame() { heard += "pause "; }
+		void OnResumeGame() { heard += "resume "; }
+	}
+
+	void MapRace() {
+		NewPlayer();
+		foreach (string b in new[] { "SkipTutorialButton", "PlayButton", "Cup1Button", "Cup1Race1Button" }) Program.Click(b);
+		Wait(5);
+	}
+
+	[Fact]
+	public void PauseStopsTheRaceUntilResumedAndExitsToTheMap() {
+		MapRace();
+		PauseProbe probe = Me.gameObject.AddComponent<PauseProbe>();
+		Program.Click("PauseButton");
+		Assert.NotNull(GameObject.Find("PausePanel"));
+		Assert.Null(GameObject.Find("InGameUI"));
+		Assert.Equal(0, Time.timeScale);
+		float pos = Me.characterLogic.MySplinePos, time = Game.raceTime;
+		Wait(2);
+		Assert.Equal(pos, Me.characterLogic.MySplinePos);
+		Assert.Equal(time, Game.raceTime);
+		Program.Click("ResumeButton");
+		Assert.Null(GameObject.Find("PausePanel"));
+		Assert.Equal(1, Time.timeScale);
+		Wait(1);
+		Assert.True(Me.characterLogic.MySplinePos > pos + 10);
+		Assert.Equal("pause resume ", probe.heard);
+		Program.Click("PauseButton");
+		Program.Click("ExitButton");
+		Assert.Equal("MapSelection", Application.loadedLevelName);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void PauseTogglesSaveSoundAndMusicAndTurnOnTiltSteering() {
+		MapRace();
+		Program.Click("PauseButton");
+		Program.Click("SoundToggle");
+		Program.Click("MusicToggle");
+		Program.Click("AccelerometerToggle");
+		Assert.All(Me.GetComponents<AudioSource>(), a => Assert.False(a.enabled));
+		Assert.False(MusicController.instance.musicSource.enabled);
+		Program.Click("ResumeButton");
+		Spline lane = Me.characterLogic.MySpline;
+		Program.Run("tilt -0.5");
+		Program.Run("tilt 0");
+		Wait(1);
+		Assert.NotEqual(lane, Me.characterLogic.MySpline);
+		Program.Click("PauseButton");
+		Assert.True(GameObject.Find("AccelerometerToggle").GetComponent<Toggle>().isOn);
+		Restart("VTREE");
+		Assert.False(Info.TheOptions.sound || Info.TheOptions.music);
+		Assert.True(PlayerPrefs.HasKey("Accelerometer"));
+	}
+
+	// ---- 9. The first race's tutorial
+
+	void TestDrive() {
+		NewPlayer();
+		Program.Click("TestDriveButton");
+		Wait(1.5f);
+		Assert.Equal("Park", Application.loadedLevelName);
+	}
+
+	void Says(string key, float within = 3) { Assert.True(Until(() => Text("TutorialText") == Lang(key), within), key + ": " + Text("TutorialText")); }
+
+	[Fact]
+	public void FirstRaceTutorialFollowsThePlayersMovesToItsEnd() {
+		TestDrive();
+		Says("TutorialIngame1", 0);
+		Says("TutorialIngame2", 5);
+		Program.Swipe(Vector3.left);
+		Says("TutorialIngame3", 0.5f);
+		Program.Swipe(Vector3.right);
+		Says("TutorialIngame4", 0.5f);
+		Says("TutorialIngame5");
+		Program.Click("HonkButton");
+		Says("TutorialIngame6", 0.5f);
+		Says("TutorialIngame7");
+		Program.Swipe(Vector3.down);
+		Says("TutorialIngame8", 0.5f);
+		Says("TutorialIngame9");
+		Program.Hold("NitroButton", 0.2f);
+		Program.Hold("NitroButton", 1.5f);
+		Says("TutorialIngame10", 0.5f);
+		Says("TutorialIngame11");
+		Says("TutorialIngame12", 8);
+		Program.Click("UseButton0");
+		Says("TutorialIngame13", 0.5f);
+		Says("TutorialIngame13b");
+		TimeBomb bomb = Me.bombOnMe;
+		Program.Swipe(Vector3.up);
+		Says("TutorialIngame13", 0.5f);
+		Assert.True(bomb.blown && !bomb.HitPlayer());
+		foreach (string step in new[] { "TutorialIngame14", "TutorialIngame15", "TutorialIngame16", "TutorialIngame17" }) Says(step);
+		Assert.True(Until(() => GameObject.Find("TutorialScreen") == null));
+		Assert.False(Game.tutorialMode);
+		Assert.NotNull(GameObject.Find("LapText"));
+	}
+
+	[Fact]
+	public void TutorialBombLeftOnThePlayerBlowsAndSaysSo() {
+		TestDrive();
+		Object.FindObjectOfType<ParkTutorialController>().SetTextZone13b();
+		Says("TutorialIngame13b", 0);
+		Says("TutorialIngame13c", 12);
+		Assert.True(Me.characterLogic.hitMode);
 	}
 }

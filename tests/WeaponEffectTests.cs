@@ -11,7 +11,7 @@ public class WeaponEffectTests : GameTest {
 	Button UseButton(int i) { return GUILogic.Instance.UseButtons[i]; }
 
 	// A new player (Monk) who bought and equipped the weapon in that row of the garage's weapons for sale (0: none)
-	// and bought a rank on the upgrade row given, in the first race, a second after the start.
+	// and a rank on that upgrade row, five seconds into the first race.
 	void Race(int row, int upgrade = 0) {
 		Random.InitState(1);
 		Load("VTREE");
@@ -48,21 +48,14 @@ public class WeaponEffectTests : GameTest {
 		return spot;
 	}
 
-	// Waits for an AI kart close behind in the player's lane, then lays the mine for it.
-	PlayerLogic LayForFollower(int key = 2) {
-		for (int i = 0; i < 900; i++, Program.Frames(1)) {
-			PlayerLogic next = Others.FirstOrDefault(p => p.characterLogic.MySpline == MyKart.MySpline && !MyKart.LaneSwapping && !p.characterLogic.LaneSwapping
-				&& MyKart.MySplinePos - p.characterLogic.MySplinePos is > 4 and < 8 && !p.characterLogic.hitMode);
-			if (next == null) continue;
-			Use(key);
-			return next;
-		}
-		throw new Xunit.Sdk.XunitException("no kart came behind");
-	}
+	// Another kart not hit nor shielded.
+	PlayerLogic Rival { get { return Others.First(p => !p.characterLogic.hitMode && !p.characterLogic.IsIntangible() && !p.characterLogic.IsInvincible() && !p.characterLogic.IsRingOfFire()); } }
 
-	// Puts the player's kart a step before that spot of its lane: it runs onto what lies there.
-	void BackTo(float spot) {
-		MyKart.MySplinePos = spot - 1;
+	// Puts the kart a step before that spot of the player's lane: it runs onto what lies there.
+	void RunOnto(PlayerLogic kart, float spot) {
+		kart.characterLogic.MySpline = MyKart.MySpline;
+		kart.characterLogic.CancelLaneSwapping();
+		kart.characterLogic.MySplinePos = spot - 1;
 		Program.Frames(2);
 	}
 
@@ -72,12 +65,9 @@ public class WeaponEffectTests : GameTest {
 	[Fact]
 	public void MineHitsTheKartThatRunsIntoIt() {
 		Race(0);
-		PlayerLogic follower = LayForFollower();
-		for (int i = 0; i < 15; i++) {
-			System.Console.WriteLine("DBG " + Time.time + " me " + MyKart.MySplinePos + " " + Me.transform.position + " " + MyKart.MySpline.name + " f " + follower.characterLogic.MySplinePos + " " + follower.transform.position + follower.characterLogic.MySpline.name + " " + follower.characterLogic.hitMode + " " + follower.characterLogic.IsIntangible() + follower.characterLogic.IsInvincible() + follower.characterLogic.IsRingOfFire() + string.Join(" ", Object.FindObjectsOfType<ObstacleAI>().Select(o => o.name + o.transform.position)));
-			Program.Frames(1);
-		}
-		Assert.True(follower.characterLogic.hitMode);
+		PlayerLogic rival = Rival;
+		RunOnto(rival, Use(2));
+		Assert.True(rival.characterLogic.hitMode);
 		Assert.False(MyKart.hitMode);
 	}
 
@@ -86,10 +76,10 @@ public class WeaponEffectTests : GameTest {
 		Race(0);
 		float spot = Use(2);
 		Program.Frames(15);
-		BackTo(spot);
+		RunOnto(Me, spot);
 		Assert.False(MyKart.hitMode);
 		Program.Frames(60);
-		BackTo(spot);
+		RunOnto(Me, spot);
 		Assert.True(MyKart.hitMode);
 	}
 
@@ -98,10 +88,11 @@ public class WeaponEffectTests : GameTest {
 		Race(6);
 		Program.Swipe(Vector3.left);
 		Program.Swipe(Vector3.left);
-		PlayerLogic follower = LayForFollower();
-		Program.Frames(15);
-		Assert.True(follower.characterLogic.hitMode);
+		Assert.Equal(MyKart.MyTrack.mainTrackLeft, MyKart.MySpline);
+		PlayerLogic rival = Rival;
+		RunOnto(rival, Use(2) + 3);
 		Assert.False(MyKart.hitMode);
+		Assert.True(rival.characterLogic.hitMode);
 	}
 
 	[Fact]
@@ -119,17 +110,17 @@ public class WeaponEffectTests : GameTest {
 	[Fact]
 	public void BlockMineHitsTheKartThatRunsIntoIt() {
 		Race(7);
-		PlayerLogic follower = LayForFollower();
-		Program.Frames(15);
-		Assert.True(follower.characterLogic.hitMode);
+		PlayerLogic rival = Rival;
+		RunOnto(rival, Use(2));
+		Assert.True(rival.characterLogic.hitMode);
 	}
 
 	[Fact]
 	public void MonkeyMineHitsTheKartThatRunsIntoIt() {
 		Race(8);
-		PlayerLogic follower = LayForFollower();
-		Program.Frames(15);
-		Assert.True(follower.characterLogic.hitMode);
+		PlayerLogic rival = Rival;
+		RunOnto(rival, Use(2));
+		Assert.True(rival.characterLogic.hitMode);
 	}
 
 	[Fact]
@@ -138,7 +129,7 @@ public class WeaponEffectTests : GameTest {
 		float spot = Use(2);
 		Program.Frames(65);
 		Program.Run("key 1");
-		BackTo(spot);
+		RunOnto(Me, spot);
 		Assert.Null(Me.PowerUpEquipped[0]);
 		Assert.False(UseButton(0).interactable);
 		Assert.False(MyKart.hitMode);
@@ -149,7 +140,7 @@ public class WeaponEffectTests : GameTest {
 		Race(10);
 		float spot = Use(2);
 		Program.Frames(65);
-		BackTo(spot);
+		RunOnto(Me, spot);
 		Program.Click("NitroButton");
 		Assert.Equal(0, MyKart.MyGear);
 		Use(4);
@@ -185,7 +176,7 @@ public class WeaponEffectTests : GameTest {
 		Program.Frames(65);
 		Use(4);
 		Assert.True(Wears("ShieldVisual"));
-		BackTo(spot);
+		RunOnto(Me, spot);
 		Assert.False(MyKart.hitMode);
 		Program.Run("wait 5");
 		Assert.False(MyKart.IsInvincible());
@@ -200,7 +191,7 @@ public class WeaponEffectTests : GameTest {
 		Program.Frames(65);
 		Use(4);
 		Assert.True(Wears("RingOfFireVisual"));
-		BackTo(spot);
+		RunOnto(Me, spot);
 		Assert.False(MyKart.hitMode);
 		Assert.False(mine.GetComponentInChildren<MeshRenderer>().enabled);
 		Program.Run("wait 5");

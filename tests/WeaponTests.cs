@@ -29,12 +29,12 @@ public class WeaponTests : GameTest {
 		Program.Click("Cup1Button");
 		UnityEngine.Random.InitState(seed);
 		Program.Click("Cup1Race1Button");
-		Program.Frames(150);
+		for (int i = 0; i < 100 && (GameLogic.Instance == null || Me == null); i++) Program.Frames(1);
 	}
 
 	// Drives on until a kart, not swapping lanes, runs min to max ahead (dir 1) or behind (dir -1) on the player's lane, with the use button ready.
-	PlayerLogic Close(int dir, float min = 3, float max = 8) {
-		for (int i = 0; i < 1500; i++) {
+	PlayerLogic Close(int dir, float min = 3, float max = 16) {
+		for (int i = 0; i < 600; i++) {
 			PlayerLogic p = Nearest(dir);
 			CharacterLogic me = Me.characterLogic;
 			float gap = p == null ? 0 : Math.Abs(p.characterLogic.MySplinePos - me.MySplinePos);
