@@ -287,4 +287,101 @@ public class RaceModeTests : GameTest {
 		Says("TutorialIngame13c", 12);
 		Assert.True(Me.characterLogic.hitMode);
 	}
+
+	// ---- 10. The camera
+
+	[Fact]
+	public void CameraFollowsThePlayersKart() {
+		MapRace();
+		Transform cam = SkateCamera.instance.transform;
+		for (int i = 0; i < 3; i++) {
+			Vector3 kart = Me.transform.position, to = kart - cam.position;
+			Assert.InRange(to.magnitude, 5, 15);
+			Assert.True(Vector3.Dot(to.normalized, cam.forward) > 0.9f);
+			Assert.True(Vector3.Dot(to.normalized, Me.transform.forward) > 0.5f);
+			Wait(4);
+			Assert.True(Vector3.Distance(kart, Me.transform.position) > 50);
+		}
+	}
+
+	[Fact]
+	public void CameraVisionsComeWithTheirCausesAndGoAfterThem() {
+		Race(0);
+		SkateCamera cam = SkateCamera.instance;
+		PlayerLogic ai = Ais[0];
+		Only(ai);
+		System.Func<Behaviour>[] visions = {
+			() => cam.gooeffect, () => cam.GetComponent<VortexEffect>(), () => cam.GetComponent<GrayscaleEffect>(), () => cam.warpEffect };
+		PowerUp[] causes = {
+			ai.GetComponentInChildren<PowerUpGoo>(), ai.GetComponentInChildren<PowerUpDrunk>(), ai.GetComponentInChildren<PowerUpSlowAll>(), ai.GetComponentInChildren<PowerUpWarp>() };
+		float[] lasts = { 3, Me.GetComponentInChildren<PowerUpDrunk>().Duration, causes[2].Duration, 0.5f };
+		for (int i = 0; i < causes.Length; i++) {
+			Assert.DoesNotContain(visions, v => v().enabled);
+			Place(ai, 1, 20);
+			Place(Me, 1, 60);
+			Wait(0.2f);
+			causes[i].Use(ai);
+			Assert.True(Until(() => visions[i]().enabled, 1), causes[i].Title);
+			Wait(lasts[i] - 0.2f);
+			Assert.True(visions[i]().enabled);
+			Wait(0.3f);
+			Assert.False(visions[i]().enabled);
+			Wait(3);
+		}
+	}
+
+	// ---- 11. The online match
+
+	[Fact]
+	public void OnlineMatchWaitsForOpponentsWithoutAServer() {
+		NewPlayer();
+		Program.Click("SkipTutorialButton");
+		Program.Click("MultiplayerButton");
+		Assert.Equal("MPScene", Application.loadedLevelName);
+		Assert.False(Info.SinglePlayer);
+		Wait(10);
+		Assert.Equal("Waiting for opponents...", Text("WaitingText"));
+		Assert.False(PhNetworkManager.instance.CanGo());
+		Assert.Empty(Game.racers);
+		Assert.Null(GameObject.Find("IntroScreen"));
+		Assert.Null(GameObject.Find("InGameUI"));
+	}
+
+	[Fact]
+	public void OnlineRpcsReachTheSameMethodsAndKartStateCrossesUnchanged() {
+		Race(0);
+		Info.SinglePlayer = false;
+		HoldButton honk = GameObject.Find("HonkButton").GetComponent<HoldButton>();
+		honk.onDown.Invoke();
+		Assert.Equal(Sounds.Honk, Me.soundController.currentSecondarySound);
+		honk.onUp.Invoke();
+		Assert.Equal(Sounds.None, Me.soundController.currentSecondarySound);
+
+		Place(Me, 1, Me.characterLogic.MySplinePos);
+		Program.Swipe(Vector3.left);
+		Program.Frames(3);
+		Assert.Equal(Lane(0), Me.characterLogic.MyNextSpline);
+
+		GameObject box = GameObject.Find("PickupBox");
+		Me.transform.position = box.transform.position;
+		Program.Frames(2);
+		Assert.False(box.activeSelf);
+		Assert.True(Until(() => Me.PowerUpEquipped[0] != null, 1));
+		Program.Click("UseButton0");
+		Assert.Null(Me.PowerUpEquipped[0]);
+
+		Me.characterLogic.GetHit();
+		Assert.True(Me.characterLogic.hitMode);
+
+		PhotonStream stream = new PhotonStream(true);
+		Me.characterLogic.MyGear = 1;
+		Me.CurrentLap = 1;
+		Place(Me, 2, 123.5f);
+		Me.SerializeState(stream, new PhotonMessageInfo());
+		Ais[0].DeserializeState(stream, new PhotonMessageInfo());
+		Assert.Equal(1, Ais[0].characterLogic.MyGear);
+		Assert.Equal(Lane(2), Ais[0].characterLogic.MyNextSpline);
+		Assert.Equal(123.5f, Ais[0].splineSyncPosition);
+		Assert.Equal(1, Ais[0].CurrentLap);
+	}
 }
