@@ -854,7 +854,7 @@ public void HandleInput (GameLogic.GameEvent _event)
     }
 
 	private void CanUsePowerup(bool flag){
-		if (canusePowerupOld != flag) {
+		if (canusePowerupOld != flag && this == GameLogic.Instance.ThePlayer) {
 			canusePowerupOld = flag;
 			GUILogic.Instance.CanUsePowerups (flag);
 		}

@@ -196,15 +196,16 @@ public class RaceModeTests : GameTest {
 		Assert.NotNull(GameObject.Find("PausePanel"));
 		Assert.Null(GameObject.Find("InGameUI"));
 		Assert.Equal(0, Time.timeScale);
-		float pos = Me.characterLogic.MySplinePos, time = Game.raceTime;
+		System.Func<float> driven = () => Game.racers.Sum(r => r.characterLogic.MySplinePos);
+		float pos = driven(), time = Game.raceTime;
 		Wait(2);
-		Assert.Equal(pos, Me.characterLogic.MySplinePos);
+		Assert.Equal(pos, driven());
 		Assert.Equal(time, Game.raceTime);
 		Program.Click("ResumeButton");
 		Assert.Null(GameObject.Find("PausePanel"));
 		Assert.Equal(1, Time.timeScale);
 		Wait(1);
-		Assert.True(Me.characterLogic.MySplinePos > pos + 10);
+		Assert.True(driven() > pos + 20 && Game.raceTime > time + 0.9f);
 		Assert.Equal("pause resume ", probe.heard);
 		Program.Click("PauseButton");
 		Program.Click("ExitButton");
@@ -222,11 +223,11 @@ public class RaceModeTests : GameTest {
 		Assert.All(Me.GetComponents<AudioSource>(), a => Assert.False(a.enabled));
 		Assert.False(MusicController.instance.musicSource.enabled);
 		Program.Click("ResumeButton");
-		Spline lane = Me.characterLogic.MySpline;
+		Place(Me, 1, Me.characterLogic.MySplinePos);
 		Program.Run("tilt -0.5");
 		Program.Run("tilt 0");
-		Wait(1);
-		Assert.NotEqual(lane, Me.characterLogic.MySpline);
+		Program.Frames(3);
+		Assert.Equal(Lane(0), Me.characterLogic.MyNextSpline);
 		Program.Click("PauseButton");
 		Assert.True(GameObject.Find("AccelerometerToggle").GetComponent<Toggle>().isOn);
 		Restart("VTREE");
@@ -293,6 +294,7 @@ public class RaceModeTests : GameTest {
 	[Fact]
 	public void CameraFollowsThePlayersKart() {
 		MapRace();
+		Only();
 		Transform cam = SkateCamera.instance.transform;
 		for (int i = 0; i < 3; i++) {
 			Vector3 kart = Me.transform.position, to = kart - cam.position;

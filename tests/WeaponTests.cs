@@ -10,7 +10,12 @@ public class WeaponTests : GameTest {
 	SkateCamera Cam { get { return Singleton<SkateCamera>.instance; } }
 
 	// A new player with coins, who buys and equips a weapon, then races Cup 1 race 1 with the chances seeded.
-	void RaceWith(string weapon, int seed = 1) {
+	void RaceWith(string weapon) {
+		NewPlayer(weapon);
+		Race();
+	}
+
+	void NewPlayer(string weapon) {
 		Load("VTREE");
 		Program.Click("Title");
 		Program.Click("ContinueButton");
@@ -25,10 +30,13 @@ public class WeaponTests : GameTest {
 			Program.Click("ConfirmBuyButton");
 			Program.Click("EquipYesButton");
 		}
+	}
+
+	void Race(string race = "Cup1Race1Button") {
 		Program.Click("PlayButton");
 		Program.Click("Cup1Button");
-		UnityEngine.Random.InitState(seed);
-		Program.Click("Cup1Race1Button");
+		UnityEngine.Random.InitState(1);
+		Program.Click(race);
 		for (int i = 0; i < 100 && (GameLogic.Instance == null || Me == null); i++) Program.Frames(1);
 	}
 
@@ -44,7 +52,12 @@ public class WeaponTests : GameTest {
 		throw new Exception("no kart came close");
 	}
 
-	void Fire() { Assert.True(Program.Click("UseButton0")); }
+	UnityEngine.UI.Button UseButton { get { return GameObject.Find("UseButton0").GetComponent<UnityEngine.UI.Button>(); } }
+
+	void Fire() {
+		Assert.True(UseButton.interactable);
+		Program.Click("UseButton0");
+	}
 
 	// The nearest kart on the player's lane ahead (dir 1) or behind (dir -1).
 	PlayerLogic Nearest(int dir) {
@@ -64,7 +77,7 @@ public class WeaponTests : GameTest {
 		Assert.Contains("WeaponNameText: Rocket", ScreenText);
 		PlayerLogic target = Close(1);
 		Fire();
-		Assert.False(GameObject.Find("UseButton0").GetComponent<UnityEngine.UI.Button>().interactable);
+		Assert.False(UseButton.interactable);
 		Program.Frames(10);
 		Assert.True(Hit(target));
 		Assert.False(Hit(Me));
@@ -175,18 +188,95 @@ public class WeaponTests : GameTest {
 		Assert.All(orbs, o => Assert.True(o.canHitCreator || !o.gameObject.activeSelf));
 	}
 
-	// Laid again each time a kart runs close behind on the player's lane, until one runs into it (others leave the lane).
+	// An AI kart behind fires a missile that stops the player, then runs into the tail missile the player lays.
 	[Fact]
 	public void TailMissileHitsTheKartThatRunsIntoIt() {
 		RaceWith("TailMissile");
-		for (int i = 0; i < 5; i++) {
-			Program.Run("key 1");
-			PlayerLogic behind = Close(-1, 3.5f, 12);
-			Fire();
-			Program.Frames(30);
-			Assert.False(Hit(Me));
-			if (Hit(behind)) return;
+		Program.Run("key 1");
+		PlayerLogic ai = Close(-1, 8, 20);
+		ai.EquipPower(0, ai.GetComponentInChildren<PowerUpMissile>());
+		ai.UsePowerup(0);
+		Program.Frames(10);
+		Assert.True(Hit(Me));
+		Fire();
+		ExplodableObstacleAI tail = Flying<ExplodableObstacleAI>().Single(t => t.MyCreator == Me);
+		Assert.InRange(Me.characterLogic.MySplinePos - tail.position, 0, 4);
+		Program.Frames(30);
+		Assert.True(Hit(ai));
+	}
+
+	// Right after the player lays one, a kart behind warps it back behind its tail missile: it drives through it unhurt.
+	[Fact]
+	public void TailMissileSparesItsUserForTwoSeconds() {
+		RaceWith("TailMissile");
+		Program.Run("key 1");
+		PlayerLogic ai = Close(-1, 8, 20);
+		Fire();
+		ExplodableObstacleAI tail = Flying<ExplodableObstacleAI>().Single(t => t.MyCreator == Me);
+		ai.EquipPower(0, ai.GetComponentInChildren<PowerUpWarp>());
+		ai.UsePowerup(0);
+		Program.Frames(10);
+		Assert.True(Me.characterLogic.MySplinePos < tail.position);
+		Program.Frames(30);
+		Assert.True(Me.characterLogic.MySplinePos > tail.position + 3);
+		Assert.False(Hit(Me));
+	}
+
+	// Cup 1 race 3 has bot upgrade level 1 (ranks[1]: 20 %): each AI kart has one weapon of each type, its Boost and Special lengthened.
+	[Fact]
+	public void AiKartsCarryOneWeaponOfEachTypeUpgradedByTheRacesBotLevel() {
+		NewPlayer(null);
+		for (int n = 0; n < 2; n++) Info.campainMap.areas[0].nodes[n].isDone = true;
+		Info.SaveMyValues();
+		Race("Cup1Race3Button");
+		Assert.Equal(2, Info.campainNodeId);
+		PowerUp[] unchanged = Me.GetComponentsInChildren<PowerUp>();
+		PlayerLogic[] ais = GameLogic.Instance.racers.Where(r => r != Me).ToArray();
+		Assert.Equal(5, ais.Length);
+		foreach (PlayerLogic ai in ais) {
+			Assert.Equal(new[] { PowerUpType.Rocket, PowerUpType.TacticalMine, PowerUpType.LuckyCharm, PowerUpType.Boost, PowerUpType.Special }, ai.PowerUpList.Select(p => p.TypeOfPowerup));
+			foreach (PowerUp p in ai.PowerUpList) {
+				float longer = p.TypeOfPowerup == PowerUpType.Boost || p.TypeOfPowerup == PowerUpType.Special ? 1.2f : 1;
+				Assert.Equal(unchanged.Single(u => u.Title == p.Title).Duration * longer, p.Duration, 3);
+				Assert.Contains(p, ai.GetComponentsInChildren<PowerUp>());
+			}
 		}
-		Assert.Fail("no kart ran into a tail missile");
+		Assert.True(ais.SelectMany(a => a.PowerUpList).Select(p => p.Title).Distinct().Count() > 5);
+	}
+
+	// Mine upgrades bought to rank 3 (135: a 35 % chance): of twenty mines laid, some stay in the slot, its button still shown.
+	[Fact]
+	public void AnUpgradedTacticalMineMayStayInItsSlot() {
+		NewPlayer(null);
+		Program.Click("UpgradesTab");
+		for (int i = 0; i < 3; i++) {
+			Program.Click("UpgradeButton 7");
+			Program.Click("ConfirmBuyButton");
+		}
+		Race();
+		int kept = 0;
+		for (int i = 0; i < 20; i++) {
+			Program.Run("key 2");
+			Assert.Equal("Mine", Me.PowerUpEquipped[0].Title);
+			for (int f = 0; f < 300 && (!UseButton.interactable || Me.characterLogic.slowMode); f++) Program.Frames(1);
+			Fire();
+			if (Me.PowerUpEquipped[0] != null) kept++;
+			Program.Frames(10);
+			Assert.Equal(Me.PowerUpEquipped[0] != null, GameObject.Find("UseButton0") != null);
+		}
+		Assert.InRange(kept, 2, 15);
+	}
+
+	[Fact]
+	public void OtherKartsSwappingLanesLeaveThePlayersUseButtonReady() {
+		RaceWith(null);
+		Program.Run("key 1");
+		int swapping = 0;
+		for (int f = 0; f < 300; f++) {
+			Program.Frames(1);
+			swapping += GameLogic.Instance.racers.Count(r => r != Me && r.characterLogic.LaneSwapping);
+			Assert.Equal(Me.characterLogic.CanSwitchLanes(), UseButton.interactable);
+		}
+		Assert.True(swapping > 0);
 	}
 }
