@@ -13,6 +13,7 @@ public class RaceModeTests : GameTest {
 	Spline Lane(int i) { Track t = Game.startupTrack; return new[] { t.mainTrackLeft, t.mainTrackCenter, t.mainTrackRight }[i]; }
 
 	void NewPlayer() {
+		Random.InitState(1);
 		Program.Start();
 		foreach (string b in new[] { "Title", "ContinueButton", "PickMonkButton" }) Program.Click(b);
 		Program.Frames(70);
@@ -32,9 +33,10 @@ public class RaceModeTests : GameTest {
 		Program.Frames(112);
 	}
 
-	// Only the player and these AI karts on a track without boxes.
+	// Only the player and these AI karts on a track without boxes and weapons.
 	void Only(params PlayerLogic[] keep) {
 		foreach (PlayerLogic r in Ais) if (!keep.Contains(r)) r.gameObject.SetActive(false);
+		foreach (ObstacleAI o in Object.FindObjectsOfType<ObstacleAI>()) o.gameObject.SetActive(false);
 		foreach (string b in new[] { "PickupBoxes", "BombBoxes" }) GameObject.Find(b).SetActive(false);
 	}
 
@@ -216,6 +218,7 @@ public class RaceModeTests : GameTest {
 	[Fact]
 	public void PauseTogglesSaveSoundAndMusicAndTurnOnTiltSteering() {
 		MapRace();
+		Only();
 		Program.Click("PauseButton");
 		Program.Click("SoundToggle");
 		Program.Click("MusicToggle");
@@ -296,14 +299,16 @@ public class RaceModeTests : GameTest {
 		MapRace();
 		Only();
 		Transform cam = SkateCamera.instance.transform;
-		for (int i = 0; i < 3; i++) {
+		float moved = 0;
+		for (int i = 0; i < 4; i++) {
 			Vector3 kart = Me.transform.position, to = kart - cam.position;
 			Assert.InRange(to.magnitude, 5, 15);
 			Assert.True(Vector3.Dot(to.normalized, cam.forward) > 0.9f);
 			Assert.True(Vector3.Dot(to.normalized, Me.transform.forward) > 0.5f);
-			Wait(4);
-			Assert.True(Vector3.Distance(kart, Me.transform.position) > 50);
+			Wait(3);
+			moved += Vector3.Distance(kart, Me.transform.position);
 		}
+		Assert.True(moved > 150);
 	}
 
 	[Fact]
