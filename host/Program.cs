@@ -24,8 +24,13 @@ public static class Program {
 		Frames(1);
 	}
 
+	// Runs n frames; a scene loaded at the end of the last one gets its first frame too, as before the phone shows it.
 	public static void Frames(int n) {
-		for(int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.Frame(Step);
+		for(int i = 0; i < n && !EngineHost.QuitRequested; i++) {
+			string scene = Application.loadedLevelName;
+			EngineHost.Frame(Step);
+			if(i == n - 1 && scene != Application.loadedLevelName) n++;
+		}
 	}
 
 	// Runs one command line; false when the run should end.
