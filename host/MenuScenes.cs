@@ -32,7 +32,7 @@ public static class MenuScenes {
 		if (Object.FindObjectOfType<AchievmentManager>() == null) Object.DontDestroyOnLoad(Build.Add<AchievmentManager>("AchievmentManager"));
 		if (Object.FindObjectOfType<RandomEventManager>() == null) Object.DontDestroyOnLoad(Build.Add<RandomEventManager>("RandomEventManager"));
 
-		Text title = Build.Text("Title", null, "Beasty Kart - tap to start");
+		Text title = Build.Key(Build.Text("Title", null, "Beasty Kart - tap to start"), "TapToStart");
 		title.gameObject.AddComponent<GUIText>();
 		title.gameObject.AddComponent<ClickToChangeLevel>().SceneToChangeTo = DailyBonusScene;
 	}
@@ -76,7 +76,7 @@ public static class MenuScenes {
 		GameData.Add();
 		MenuSfx();
 		GameObject canvas = Build.Canvas("DailyBonusCanvas");
-		Build.Text("DailyBonusTitle", canvas, "Daily Bonus");
+		Build.Key(Build.Text("DailyBonusTitle", canvas, "Daily Bonus"), "DailyBonus");
 
 		GameObject rewards = Build.Go("Rewards");
 
@@ -98,7 +98,7 @@ public static class MenuScenes {
 			manager.rewardList[i] = r;
 
 			GameObject panel = Build.Ui(day, canvas);
-			Build.Text(day + "Label", panel, "Day " + (i + 1));
+			Build.Key(Build.Text(day + "Label", panel, "Day " + (i + 1)), day);
 			BonusUI ui = panel.AddComponent<BonusUI>();
 			ui.rewardTitle = Build.Text(day + "RewardTitle", panel, "");
 			if (coins[i] > 0) Build.Text(day + "Amount", panel, coins[i].ToString());
@@ -106,7 +106,7 @@ public static class MenuScenes {
 			ui.highlightLayer = Build.Image(day + "Highlight", panel);
 			manager.dailyUi[i] = ui;
 		}
-		Build.Button("ContinueButton", canvas, "Continue", manager.LoadMainMenu);
+		Build.Key(Build.Button("ContinueButton", canvas, "Continue", manager.LoadMainMenu), "Continue");
 	}
 
 	// ---- the main menu: characters, garage (store), options, popups and the first-run tutorial
@@ -126,15 +126,15 @@ public static class MenuScenes {
 		MainMenuController controller = Build.Add<MainMenuController>("MainMenuController");
 
 		GameObject canvas = Build.Canvas("MainMenuCanvas");
-		Build.Text("CoinsLabel", canvas, "Coins");
+		Build.Key(Build.Text("CoinsLabel", canvas, "Coins"), "Coins");
 		Build.Text("Coins", canvas, "").tag = "SilverCoinsUI";
-		Build.Button("BuyCoinsButton", canvas, "Buy coins", menu.PurchaseSilver);
+		Build.Key(Build.Button("BuyCoinsButton", canvas, "Buy coins", menu.PurchaseSilver), "BuyCoins");
 
 		GameObject characters = Build.Ui("Characters", canvas);
 		CharID[] ids = new CharID[CharacterNames.Length];
 		for (int i = 0; i < ids.Length; i++) {
 			int id = i;
-			Button b = Build.Button(CharacterNames[i] + "Button", characters, CharacterNames[i], () => menu.SelectCharacter(id));
+			Button b = Build.Key(Build.Button(CharacterNames[i] + "Button", characters, CharacterNames[i], () => menu.SelectCharacter(id)), CharacterNames[i]);
 			b.tag = "CharacterUI";
 			ids[i] = b.gameObject.AddComponent<CharID>();
 			ids[i].myID = (eCharacters)i;
@@ -146,12 +146,12 @@ public static class MenuScenes {
 		menu.charInfo = info;
 
 		Build.Key(Build.Button("PlayButton", canvas, "Play", () => menu.LoadScene("MapSelection")), "Play");
-		Build.Button("MultiplayerButton", canvas, "Multiplayer", () => menu.LoadScene("MPScene"));
-		Build.Button("TutorialButton", canvas, "Tutorial", controller.ForceTutorial);
+		Build.Key(Build.Button("MultiplayerButton", canvas, "Multiplayer", () => menu.LoadScene("MPScene")), "Multiplayer");
+		Build.Key(Build.Button("TutorialButton", canvas, "Tutorial", controller.ForceTutorial), "Tutorial");
 		Build.Key(Build.Button("AchievementsButton", canvas, "Achievements", menu.ShowAchievments), "Achievements");
 		GameObject options = Options(canvas, menu);
 		Build.Key(Build.Button("OptionsButton", canvas, "Options", Show(options, true)), "Options");
-		Build.Button("QuitButton", canvas, "Quit", menu.Quit);
+		Build.Key(Build.Button("QuitButton", canvas, "Quit", menu.Quit), "Quit");
 		FacebookButton(canvas);
 
 		Garage(canvas, menu);
@@ -165,23 +165,23 @@ public static class MenuScenes {
 	static GameObject Options(GameObject canvas, MenuLogic menu) {
 		GameObject options = Build.Ui("Options", canvas);
 		options.tag = "OptionsUI";
-		Build.Toggle("ToggleSound", options, "Sound", true, menu.SetSound);
-		Build.Toggle("ToggleMusic", options, "Music", true, menu.SetMusic);
-		Build.Toggle("ToggleVFX", options, "Effects", true, menu.SetVFX);
+		Build.Key(Build.Toggle("ToggleSound", options, "Sound", true, menu.SetSound), "Sound");
+		Build.Key(Build.Toggle("ToggleMusic", options, "Music", true, menu.SetMusic), "Music");
+		Build.Key(Build.Toggle("ToggleVFX", options, "Effects", true, menu.SetVFX), "Effects");
 		Build.Key(Build.Button("CloseOptionsButton", options, "Back", Show(options, false)), "Back");
 		return options;
 	}
 
 	static void FacebookButton(GameObject canvas) {
-		Button button = Build.Button("FacebookButton", canvas, "Facebook", null);
+		Button button = Build.Key(Build.Button("FacebookButton", canvas, "Facebook", null), "Facebook");
 		FacebookBtnCtl ctl = button.gameObject.AddComponent<FacebookBtnCtl>();
 		button.onClick.AddListener(ctl.fbBtnPressed);
 		GameObject dialog = Build.Ui("FacebookRequestDialog", canvas, false);
 		ctl.fbRequestDialog = dialog.AddComponent<FacebookRequestDialogCtl>();
-		Build.Text("FacebookRequestText", dialog, "Share your achievements on Facebook?");
-		Build.Button("FacebookShareButton", dialog, "Share", ctl.fbBtnProceed);
-		Build.Button("FacebookCancelButton", dialog, "Not now", ctl.fbBtnCancel);
-		Build.Button("FacebookNeverButton", dialog, "Never", ctl.fBBtnNever);
+		Build.Key(Build.Text("FacebookRequestText", dialog, "Share your achievements on Facebook?"), "FacebookRequest");
+		Build.Key(Build.Button("FacebookShareButton", dialog, "Share", ctl.fbBtnProceed), "Share");
+		Build.Key(Build.Button("FacebookCancelButton", dialog, "Not now", ctl.fbBtnCancel), "NotNow");
+		Build.Key(Build.Button("FacebookNeverButton", dialog, "Never", ctl.fBBtnNever), "Never");
 	}
 
 	// The garage: the kart (MountUI) and, one at a time, the honks, weapons, upgrades, packs and bonuses.
@@ -206,10 +206,10 @@ public static class MenuScenes {
 		mount.useEquiptText = Label(mount.useButton);
 		mount.equippedSprite = Build.Sprite();
 		mount.changeSprite = Build.Sprite();
-		Build.Button("PrevKartButton", karts, "Previous kart", mount.SelectPrevMount);
-		Build.Button("NextKartButton", karts, "Next kart", mount.SelectNextMount);
-		Build.Button("PrevSkinButton", karts, "Previous skin", mount.SelectPrevMountSkin);
-		Build.Button("NextSkinButton", karts, "Next skin", mount.SelectNextMountSkin);
+		Build.Key(Build.Button("PrevKartButton", karts, "Previous kart", mount.SelectPrevMount), "PreviousKart");
+		Build.Key(Build.Button("NextKartButton", karts, "Next kart", mount.SelectNextMount), "NextKart");
+		Build.Key(Build.Button("PrevSkinButton", karts, "Previous skin", mount.SelectPrevMountSkin), "PreviousSkin");
+		Build.Key(Build.Button("NextSkinButton", karts, "Next skin", mount.SelectNextMountSkin), "NextSkin");
 		menu.MountUI = mount;
 
 		SetUpHonks honks = Build.Ui("HonkList", panels[1], true, 800, 400).AddComponent<SetUpHonks>();
@@ -280,9 +280,9 @@ public static class MenuScenes {
 		error.tag = "CoinsErrorPopUpUI";
 		menu.SilverCoinsErrorPopup = error;
 		Build.Key(Build.Text("NotEnoughCoins", error, "Not enough coins!"), "NotEnoughCoins");
-		Button getCoins = Build.Button("GetCoinsButton", error, "Buy coins", menu.PurchaseSilver);
+		Button getCoins = Build.Key(Build.Button("GetCoinsButton", error, "Buy coins", menu.PurchaseSilver), "BuyCoins");
 		getCoins.onClick.AddListener(Show(error, false));
-		Build.Button("CloseCoinsErrorButton", error, "OK", Show(error, false));
+		Build.Key(Build.Button("CloseCoinsErrorButton", error, "OK", Show(error, false)), "OK");
 
 		GameObject confirm = Build.Ui("ConfirmPurchasePopUp", canvas);
 		confirm.tag = "ConfirmPurchasePopUp";
@@ -302,14 +302,15 @@ public static class MenuScenes {
 		GameObject failed = Build.Ui("MultiplayerFailedPopUp", canvas, false);
 		controller.failedMultiplayerConnection = failed;
 		Build.Key(Build.Text("MultiplayerFailed", failed, "Could not connect to the online game."), "MultiplayerFailed");
-		Build.Button("CloseMultiplayerFailedButton", failed, "OK", Show(failed, false));
+		Build.Key(Build.Button("CloseMultiplayerFailedButton", failed, "OK", Show(failed, false)), "OK");
 	}
 
 	// A tutorial arrow (tap it to hide it) holding its text; both hidden until a tutorial shows them.
-	static GameObject Arrow(string name, GameObject parent, string text, out Text label) {
+	static GameObject Arrow(string name, GameObject parent, string key, out Text label) {
 		Button arrow = Build.Button(name + "Arrow", parent, null, null);
 		arrow.onClick.AddListener(arrow.gameObject.AddComponent<TutorialArrowController>().Deactivate);
-		label = Build.Text(name + "Text", arrow.gameObject, text);
+		label = Build.Text(name + "Text", arrow.gameObject, "");
+		if (key != null) Build.Key(label, key);
 		label.gameObject.SetActive(false);
 		arrow.gameObject.SetActive(false);
 		return arrow.gameObject;
@@ -319,10 +320,10 @@ public static class MenuScenes {
 		GarageTutorialController tutorial = Build.Add<GarageTutorialController>("GarageTutorial", canvas);
 		tutorial.text1 = Build.Text("GarageTutorialText", canvas, "");
 		tutorial.text1.gameObject.SetActive(false);
-		tutorial.tutorialArrowPremium = Arrow("BonusesTutorial", canvas, "Get bonuses for your races here.", out tutorial.tutorialTextPremium);
-		tutorial.tutorialArrowPacks = Arrow("PacksTutorial", canvas, "Get more coins here.", out tutorial.tutorialTextPacks);
-		tutorial.tutorialArrowCoins = Arrow("CoinsTutorial", canvas, "These are your coins.", out tutorial.tutorialTextCoins);
-		tutorial.tutorialArrowContent = Arrow("ContentTutorial", canvas, "Spend them on karts, honks, weapons and upgrades.", out tutorial.tutorialTextContent);
+		tutorial.tutorialArrowPremium = Arrow("BonusesTutorial", canvas, "TutorialGaragePremium", out tutorial.tutorialTextPremium);
+		tutorial.tutorialArrowPacks = Arrow("PacksTutorial", canvas, "TutorialGaragePacks", out tutorial.tutorialTextPacks);
+		tutorial.tutorialArrowCoins = Arrow("CoinsTutorial", canvas, "TutorialGarageCoins", out tutorial.tutorialTextCoins);
+		tutorial.tutorialArrowContent = Arrow("ContentTutorial", canvas, "TutorialGarageContent", out tutorial.tutorialTextContent);
 	}
 
 	// The first-run tutorial screen: pick a beast, then a test drive in the park.
@@ -334,13 +335,13 @@ public static class MenuScenes {
 		controller.part2Pannel = pick;
 		for (int i = 0; i < CharacterNames.Length; i++) {
 			int id = i;
-			Button b = Build.Button("Pick" + CharacterNames[i] + "Button", pick, CharacterNames[i], () => menu.SelectCharacter(id));
+			Button b = Build.Key(Build.Button("Pick" + CharacterNames[i] + "Button", pick, CharacterNames[i], () => menu.SelectCharacter(id)), CharacterNames[i]);
 			b.onClick.AddListener(controller.SetTextZone2);
 		}
 		GameObject drive = Build.Ui("TutorialDrivePanel", screen, false);
 		controller.part3Pannel = drive;
-		Build.Button("TestDriveButton", drive, "Test drive", controller.SetForTutorial2);
-		Build.Button("SkipTutorialButton", drive, "Skip", controller.CompleteTutorial);
+		Build.Key(Build.Button("TestDriveButton", drive, "Test drive", controller.SetForTutorial2), "TestDrive");
+		Build.Key(Build.Button("SkipTutorialButton", drive, "Skip", controller.CompleteTutorial), "Skip");
 		screen.SetActive(false);
 	}
 
@@ -373,7 +374,7 @@ public static class MenuScenes {
 		ui.buyButton = Build.Key(Build.Button("BuyHonkButton", honkPrefab, "Buy", ui.Buy), "Buy");
 		ui.useButton = Build.Button("EquipHonkButton", honkPrefab, "Equip", ui.Use);
 		ui.useEquiptText = Label(ui.useButton);
-		Build.Button("TestHonkButton", honkPrefab, "Test", ui.Test);
+		Build.Key(Build.Button("TestHonkButton", honkPrefab, "Test", ui.Test), "TestHonk");
 		ui.equippedSprite = Build.Sprite();
 		ui.changeSprite = Build.Sprite();
 		return honkPrefab;
@@ -427,17 +428,16 @@ public static class MenuScenes {
 		mapUI.currentlyActiveState = mapUI.map;
 		mapUI.areas = new List<AreaUI>();
 		mapUI.areaButtons = new List<Button>();
-		string[] modeNames = { "Arcade Race", "Elimination", "Time Attack" };
 		for (int a = 0; a < GameData.Areas; a++) {
 			int id = a;
 			string cup = "Cup" + (a + 1);
-			mapUI.areaButtons.Add(Build.Button(cup + "Button", mapUI.map, "Cup " + (a + 1), () => mapUI.ShowArea(id)));
+			mapUI.areaButtons.Add(Build.Key(Build.Button(cup + "Button", mapUI.map, "Cup " + (a + 1), () => mapUI.ShowArea(id)), cup));
 			GameObject panel = Build.Ui(cup, canvas);
 			AreaUI area = panel.AddComponent<AreaUI>();
 			area.nodes = new List<NodeUI>();
 			for (int n = 0; n < GameData.RaceModes.Length; n++) {
 				string race = cup + "Race" + (n + 1);
-				NodeUI node = Build.Button(race + "Button", panel, modeNames[(int)GameData.RaceModes[n]], null).gameObject.AddComponent<NodeUI>();
+				NodeUI node = Build.Key(Build.Button(race + "Button", panel, "", null), GameData.RaceModes[n].ToString()).gameObject.AddComponent<NodeUI>();
 				node.button = node.GetComponent<Button>();
 				node.button.onClick.AddListener(node.Select);
 				node.iconLocation = Build.Image(race + "Icon", node.gameObject);
@@ -465,18 +465,18 @@ public static class MenuScenes {
 		}
 		completion.onGameCompleteText = "AllCupsComplete";
 		completion.onGameCompleteImage = Build.Sprite();
-		completion.titleText = Build.Text("CupCompletionTitle", done, "Cup complete!");
+		completion.titleText = Build.Key(Build.Text("CupCompletionTitle", done, "Cup complete!"), "CupComplete");
 		completion.nextCupText = Build.Text("NextCupText", done, "");
 		completion.nextCupImage = Build.Image("NextCupImage", done);
-		Build.Button("CupCompletionOkButton", done, "OK", Show(done, false));
+		Build.Key(Build.Button("CupCompletionOkButton", done, "OK", Show(done, false)), "OK");
 
 		MapSelectionTutorialController tutorial = Build.Add<MapSelectionTutorialController>("MapTutorial", canvas);
 		Text text;
-		tutorial.arrow1 = Arrow("MapTutorial1", canvas, "", out text).GetComponent<Image>();
+		tutorial.arrow1 = Arrow("MapTutorial1", canvas, null, out text).GetComponent<Image>();
 		tutorial.text1 = text;
-		tutorial.arrow2 = Arrow("MapTutorial2", canvas, "", out text).GetComponent<Image>();
+		tutorial.arrow2 = Arrow("MapTutorial2", canvas, null, out text).GetComponent<Image>();
 		tutorial.text2 = text;
-		tutorial.arrow3 = Arrow("MapTutorial3", canvas, "", out text).GetComponent<Image>();
+		tutorial.arrow3 = Arrow("MapTutorial3", canvas, null, out text).GetComponent<Image>();
 		tutorial.text3 = text;
 		tutorial.img1 = Build.Image("MapTutorialImage1", canvas);
 		tutorial.img2 = Build.Image("MapTutorialImage2", canvas);

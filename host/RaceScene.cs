@@ -367,13 +367,13 @@ public static class RaceScene {
 		GameObject canvas = Build.Canvas("GameUI");
 		GUILogic gui = canvas.AddComponent<GUILogic>();
 		GameObject hud = Build.Ui("InGameUI", canvas, false, Screen.width, Screen.height);
-		Button pause = Build.Button("PauseButton", hud, "Pause", paused.PauseGame);
-		gui.HonkButton = Build.Button("HonkButton", hud, "Honk", null);
+		Button pause = Build.Key(Build.Button("PauseButton", hud, "Pause", paused.PauseGame), "PauseButton");
+		gui.HonkButton = Build.Key(Build.Button("HonkButton", hud, "Honk", null), "Honk");
 		HoldButton honk = gui.HonkButton.gameObject.AddComponent<HoldButton>();
 		honk.onDown.AddListener(game.PlayerHonk);
 		honk.onUp.AddListener(game.PlayerStopHonk);
 		gui.HonkButton.onClick.AddListener(honk.Down);
-		gui.NitroButton = Build.Button("NitroButton", hud, "Nitro", null);
+		gui.NitroButton = Build.Key(Build.Button("NitroButton", hud, "Nitro", null), "Nitro");
 		HoldButton nitro = gui.NitroButton.gameObject.AddComponent<HoldButton>();
 		nitro.onDown.AddListener(game.PlayerGearUp);
 		nitro.onUp.AddListener(game.PlayerResetGear);
@@ -381,7 +381,7 @@ public static class RaceScene {
 		gui.NitroButton.GetComponent<RectTransform>().sizeDelta = new Vector2(60, 200);
 		for (int i = 0; i < 2; i++) {
 			int slot = i;
-			Button use = Build.Button("UseButton" + i, hud, "Use", () => game.PlayerUsePowerup(slot));
+			Button use = Build.Key(Build.Button("UseButton" + i, hud, "Use", () => game.PlayerUsePowerup(slot)), "Use");
 			use.interactable = false;
 			use.gameObject.SetActive(false);
 			gui.UseButtons.Add(use);
@@ -401,7 +401,7 @@ public static class RaceScene {
 		gui.checkpointCollectorText = Build.Text("CheckpointText", hud, "c: 0");
 		Modes(gui.checkpointCollectorText.gameObject, GameMode.TimeAttack);
 		gui.Targetting = Build.Ui("TargetWarning", hud, false);
-		Build.Text("TargetWarningText", gui.Targetting, "Locked on!");
+		Build.Key(Build.Text("TargetWarningText", gui.Targetting, "Locked on!"), "LockedOn");
 
 		intro.introScreen = Build.Ui("IntroScreen", canvas, false);
 		intro.textPos = Build.Text("CountdownText", intro.introScreen, "");
@@ -409,7 +409,7 @@ public static class RaceScene {
 		Build.Image("JoyStick", intro.introScreen).gameObject.AddComponent<JoyStick>().numOfAnimationForMiddleStick = 1;
 
 		start.waitingOpponents = Build.Ui("WaitingPanel", canvas);
-		Build.Text("WaitingText", start.waitingOpponents, "Waiting for opponents...");
+		Build.Key(Build.Text("WaitingText", start.waitingOpponents, "Waiting for opponents..."), "WaitingForOpponents");
 
 		paused.ingameUI = hud;
 		paused.pausedUI = Build.Ui("PausePanel", canvas, false);
@@ -417,10 +417,10 @@ public static class RaceScene {
 		paused.soundControllers = new AudioSource[0];
 		Build.Key(Build.Text("PausedText", paused.pausedUI, "Paused"), "Pause");
 		Build.Key(Build.Button("ResumeButton", paused.pausedUI, "Resume", paused.ResumeGame), "Resume");
-		paused.allSounds = Build.Toggle("SoundToggle", paused.pausedUI, "Sound", true, on => paused.ToggleAllSounds());
-		paused.musicSounds = Build.Toggle("MusicToggle", paused.pausedUI, "Music", true, on => paused.ToggleMusicSounds());
-		paused.accelerometerToggle = Build.Toggle("AccelerometerToggle", paused.pausedUI, "Tilt to steer", false, on => InputManager.instance.AccelerometerSource(on));
-		Build.Button("ExitButton", paused.pausedUI, "Exit", paused.ExitGame);
+		paused.allSounds = Build.Key(Build.Toggle("SoundToggle", paused.pausedUI, "Sound", true, on => paused.ToggleAllSounds()), "Sound");
+		paused.musicSounds = Build.Key(Build.Toggle("MusicToggle", paused.pausedUI, "Music", true, on => paused.ToggleMusicSounds()), "Music");
+		paused.accelerometerToggle = Build.Key(Build.Toggle("AccelerometerToggle", paused.pausedUI, "Tilt to steer", false, on => InputManager.instance.AccelerometerSource(on)), "TiltToSteer");
+		Build.Key(Build.Button("ExitButton", paused.pausedUI, "Exit", paused.ExitGame), "Exit");
 
 		end.ingameUI = hud;
 		end.endOfGameUI = Build.Ui("EndOfGamePanel", canvas, false);
@@ -430,7 +430,7 @@ public static class RaceScene {
 		end.nextButton = Build.Key(Build.Button("NextButton", end.endOfGameUI, "Next", end.NextLevel), "Next");
 		end.replayButton = Build.Key(Build.Button("ReplayButton", end.endOfGameUI, "Replay", end.Reset), "Restart");
 		end.storeButton = Build.Key(Build.Button("StoreButton", end.endOfGameUI, "Store", end.Store), "Garage");
-		Build.Button("ShareButton", end.endOfGameUI, "Share", end.FacebookPost);
+		Build.Key(Build.Button("ShareButton", end.endOfGameUI, "Share", end.FacebookPost), "Share");
 		end.postTournamentScene = "MapSelection";
 		end.storeScene = "MainMenu";
 		end.rewardCoins = 50;
