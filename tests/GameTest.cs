@@ -29,6 +29,18 @@ public abstract class GameTest : IDisposable {
 		Load(scene);
 	}
 
+	protected GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
+
+	// A new player: the title, the daily bonus (100 coins), Monk picked in the first-run tutorial, the test drive skipped.
+	protected void NewPlayer() {
+		Load("VTREE");
+		Program.Click("Title");
+		Program.Click("ContinueButton");
+		Program.Click("PickMonkButton");
+		Program.Frames(70);
+		Program.Click("SkipTutorialButton");
+	}
+
 	protected string ScreenText { get { return string.Join("\n", Program.Screen()); } }
 
 	public void Dispose() {

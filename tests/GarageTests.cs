@@ -4,18 +4,7 @@ using Xunit;
 
 // The garage: honks, weapons and upgrades bought with coins, and what the player races with.
 public class GarageTests : GameTest {
-	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
 	Character Monk { get { return Singleton<CustomizationManager>.instance.GetCharacter(eCharacters.Monk); } }
-
-	// A new player: title, daily bonus (100 coins), main menu; picks Monk and skips the test drive.
-	void NewPlayer() {
-		Load("VTREE");
-		Program.Click("Title");
-		Program.Click("ContinueButton");
-		Program.Click("PickMonkButton");
-		Program.Frames(70);
-		Program.Click("SkipTutorialButton");
-	}
 
 	void Buy(string button) {
 		Program.Click(button);

@@ -6,7 +6,6 @@ using Xunit;
 
 // The menu side: daily bonus, first-run tutorial, options, characters, karts, Facebook and the on-screen console.
 public class MenuTests : GameTest {
-	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
 	static Character Char(eCharacters id) { return Singleton<CustomizationManager>.instance.GetCharacter(id); }
 	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 	static bool Shown(string name) { return EngineHost.SceneObjects.Any(g => g.name == name && g.activeInHierarchy); }

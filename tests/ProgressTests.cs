@@ -7,17 +7,7 @@ using Xunit;
 
 // The campaign map, saves, texts and music.
 public class ProgressTests : GameTest {
-	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
 	AudioSource MenuMusic { get { return Singleton<BackgroundMusic>.instance.menuMusic; } }
-
-	void NewPlayer() {
-		Load("VTREE");
-		Program.Click("Title");
-		Program.Click("ContinueButton");
-		Program.Click("PickMonkButton");
-		Program.Frames(70);
-		Program.Click("SkipTutorialButton");
-	}
 
 	bool Shown(string name) { return GameObject.Find(name) != null; }
 	bool Interactable(string name) { return GameObject.Find(name).GetComponent<Button>().interactable; }

@@ -6,13 +6,13 @@ using Xunit;
 
 // AI racers, Elimination and Time Attack, the pause panel, the first race's tutorial, the race camera and the online match.
 public class RaceModeTests : GameTest {
-	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
 	GameLogic Game { get { return GameLogic.Instance; } }
 	PlayerLogic Me { get { return Game.ThePlayer; } }
 	PlayerLogic[] Ais { get { return Game.racers.Where(r => r != Me).ToArray(); } }
 	Spline Lane(int i) { Track t = Game.startupTrack; return new[] { t.mainTrackLeft, t.mainTrackCenter, t.mainTrackRight }[i]; }
 
-	void NewPlayer() {
+	// A new player who picked Monk and is offered the test drive.
+	void BeforeTheTestDrive() {
 		Random.InitState(1);
 		Program.Start();
 		foreach (string b in new[] { "Title", "ContinueButton", "PickMonkButton" }) Program.Click(b);
@@ -185,7 +185,7 @@ public class RaceModeTests : GameTest {
 	}
 
 	void MapRace() {
-		NewPlayer();
+		BeforeTheTestDrive();
 		foreach (string b in new[] { "SkipTutorialButton", "PlayButton", "Cup1Button", "Cup1Race1Button" }) Program.Click(b);
 		Wait(5);
 	}
@@ -241,7 +241,7 @@ public class RaceModeTests : GameTest {
 	// ---- 9. The first race's tutorial
 
 	void TestDrive() {
-		NewPlayer();
+		BeforeTheTestDrive();
 		Program.Click("TestDriveButton");
 		Wait(1.5f);
 		Assert.Equal("Park", Application.loadedLevelName);
@@ -341,7 +341,7 @@ public class RaceModeTests : GameTest {
 
 	[Fact]
 	public void OnlineMatchWaitsForOpponentsWithoutAServer() {
-		NewPlayer();
+		BeforeTheTestDrive();
 		Program.Click("SkipTutorialButton");
 		Program.Click("MultiplayerButton");
 		Assert.Equal("MPScene", Application.loadedLevelName);

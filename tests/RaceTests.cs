@@ -7,7 +7,6 @@ using Xunit;
 
 // A campaign race on Park: start, controls, pickups, hits and the end of the race.
 public class RaceTests : GameTest {
-	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
 	GameLogic Game { get { return GameLogic.Instance; } }
 	PlayerLogic Me { get { return Game.ThePlayer; } }
 	CharacterLogic Kart { get { return Me.characterLogic; } }

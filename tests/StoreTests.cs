@@ -6,19 +6,13 @@ using Xunit;
 
 // The store: packs, bonuses and coin bundles for real money, bought through the phone's store (paid only when a test says so).
 public class StoreTests : GameTest {
-	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
 	static Character Monk { get { return Singleton<CustomizationManager>.instance.GetCharacter(eCharacters.Monk); } }
 	static string Text(string name) { return Program.Screen().Where(l => l.StartsWith(name + ": ")).Select(l => l.Substring(name.Length + 2)).FirstOrDefault(); }
 	static int OwnedSkins(Mount m) { return m.skins.Count(s => s.isPurchased); }
 
 	// A new player (Monk, 1100 coins) in the main menu.
 	public StoreTests() {
-		Load("VTREE");
-		Program.Click("Title");
-		Program.Click("ContinueButton");
-		Program.Click("PickMonkButton");
-		Program.Frames(70);
-		Program.Click("SkipTutorialButton");
+		NewPlayer();
 	}
 
 	void Buy(string code) {

@@ -14,14 +14,9 @@ public class WeaponEffectTests : GameTest {
 	// and a rank on that upgrade row, five seconds into the first race.
 	void Race(int row, int upgrade = 0) {
 		Random.InitState(1);
-		Load("VTREE");
-		Program.Click("Title");
-		Program.Click("ContinueButton");
-		Program.Click("PickMonkButton");
-		Program.Frames(70);
-		Program.Click("SkipTutorialButton");
+		NewPlayer();
 		if (row > 0) {
-			Singleton<GlobalInformation>.instance.SilverCoins = 1000;
+			Info.SilverCoins = 1000;
 			Program.Click("WeaponsTab");
 			Program.Click("BuyWeaponButton " + row);
 			Program.Click("ConfirmBuyButton");

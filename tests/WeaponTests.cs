@@ -5,7 +5,6 @@ using Xunit;
 
 // The rockets and specials: equipped in the garage, put on the use button by the keys 1-5, fired with the button in a race.
 public class WeaponTests : GameTest {
-	GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
 	PlayerLogic Me { get { return GameLogic.Instance.ThePlayer; } }
 	SkateCamera Cam { get { return Singleton<SkateCamera>.instance; } }
 
@@ -16,12 +15,7 @@ public class WeaponTests : GameTest {
 	}
 
 	void NewPlayer(string weapon) {
-		Load("VTREE");
-		Program.Click("Title");
-		Program.Click("ContinueButton");
-		Program.Click("PickMonkButton");
-		Program.Frames(70);
-		Program.Click("SkipTutorialButton");
+		NewPlayer();
 		Info.SilverCoins = 5000;
 		if (weapon != null) {
 			Program.Click("WeaponsTab");
