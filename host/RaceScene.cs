@@ -428,8 +428,8 @@ public static class RaceScene {
 		end.reward = Build.Text("RewardText", end.endOfGameUI, "");
 		end.rewardTotal = Build.Text("RewardTotalText", end.endOfGameUI, "");
 		end.nextButton = Build.Key(Build.Button("NextButton", end.endOfGameUI, "Next", end.NextLevel), "Next");
-		end.replayButton = Build.Key(Build.Button("ReplayButton", end.endOfGameUI, "Replay", end.Reset), "Restart");
-		end.storeButton = Build.Key(Build.Button("StoreButton", end.endOfGameUI, "Store", end.Store), "Garage");
+		end.replayButton = Build.Key(Build.Button("ReplayButton", end.endOfGameUI, "Restart", end.Reset), "Restart");
+		end.storeButton = Build.Key(Build.Button("StoreButton", end.endOfGameUI, "Garage", end.Store), "Garage");
 		Build.Key(Build.Button("ShareButton", end.endOfGameUI, "Share", end.FacebookPost), "Share");
 		end.postTournamentScene = "MapSelection";
 		end.storeScene = "MainMenu";

@@ -1,3 +1,4 @@
+// The game's analytics events: the analytics service is not rebuilt here (a plain stand-in), so each event is only logged.
 using UnityEngine;
 
 public class UnityAnalytics : Singleton<UnityAnalytics> {
