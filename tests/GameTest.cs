@@ -30,6 +30,8 @@ public abstract class GameTest : IDisposable {
 	}
 
 	protected GlobalInformation Info { get { return Singleton<GlobalInformation>.instance; } }
+	protected GameLogic Game { get { return GameLogic.Instance; } }
+	protected PlayerLogic Me { get { return Game.ThePlayer; } }
 
 	// A new player: the title, the daily bonus (100 coins), Monk picked in the first-run tutorial, the test drive skipped.
 	protected void NewPlayer() {

@@ -6,8 +6,6 @@ using Xunit;
 
 // AI racers, Elimination and Time Attack, the pause panel, the first race's tutorial, the race camera and the online match.
 public class RaceModeTests : GameTest {
-	GameLogic Game { get { return GameLogic.Instance; } }
-	PlayerLogic Me { get { return Game.ThePlayer; } }
 	PlayerLogic[] Ais { get { return Game.racers.Where(r => r != Me).ToArray(); } }
 	Spline Lane(int i) { Track t = Game.startupTrack; return new[] { t.mainTrackLeft, t.mainTrackCenter, t.mainTrackRight }[i]; }
 

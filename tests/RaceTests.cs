@@ -7,8 +7,6 @@ using Xunit;
 
 // A campaign race on Park: start, controls, pickups, hits and the end of the race.
 public class RaceTests : GameTest {
-	GameLogic Game { get { return GameLogic.Instance; } }
-	PlayerLogic Me { get { return Game.ThePlayer; } }
 	CharacterLogic Kart { get { return Me.characterLogic; } }
 	Spline[] Lanes { get { Track t = Game.startupTrack; return new[] { t.mainTrackLeft, t.mainTrackCenter, t.mainTrackRight }; } }
 	PlayerLogic Ai { get { return Game.racers.First(r => r != Me); } }

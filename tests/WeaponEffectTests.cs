@@ -5,7 +5,6 @@ using Xunit;
 
 // Mines, boosts, shields and the weapons that touch every kart: each one put on the use button, tapped, and seen working in a race.
 public class WeaponEffectTests : GameTest {
-	PlayerLogic Me { get { return GameLogic.Instance.ThePlayer; } }
 	CharacterLogic MyKart { get { return Me.characterLogic; } }
 	PlayerLogic[] Others { get { return Object.FindObjectsOfType<PlayerLogic>().Where(p => p != Me).ToArray(); } }
 	Button UseButton(int i) { return GUILogic.Instance.UseButtons[i]; }

@@ -5,7 +5,6 @@ using Xunit;
 
 // The rockets and specials: equipped in the garage, put on the use button by the keys 1-5, fired with the button in a race.
 public class WeaponTests : GameTest {
-	PlayerLogic Me { get { return GameLogic.Instance.ThePlayer; } }
 	SkateCamera Cam { get { return Singleton<SkateCamera>.instance; } }
 
 	// A new player with coins, who buys and equips a weapon, then races Cup 1 race 1 with the chances seeded.
