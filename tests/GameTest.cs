@@ -43,6 +43,19 @@ public abstract class GameTest : IDisposable {
 		Program.Click("SkipTutorialButton");
 	}
 
+	// From the title, what NodeUI.Select sets for that node of the first cup (chances seeded by it), then the loading screen.
+	protected void StartNode(int node) {
+		UnityEngine.Random.InitState(node);
+		Load("VTREE");
+		Node n = Info.campainMap.GetArea(0).GetNode(node);
+		Info.campainNodeId = node;
+		Info.bonusReward = n.reward;
+		Info.SelectedGameMode = n.mode;
+		PlayerPrefs.SetString("LoadingLevel", n.track);
+		Info.SaveMyValues();
+		Load("IntLoadingLevel");
+	}
+
 	protected string ScreenText { get { return string.Join("\n", Program.Screen()); } }
 
 	public void Dispose() {

@@ -17,17 +17,9 @@ public class RaceModeTests : GameTest {
 		Program.Frames(70);
 	}
 
-	// VTREE, what NodeUI.Select sets for that node of the first cup, the loading screen, and on past the countdown.
+	// A race of the first cup, on past the countdown.
 	void Race(int node) {
-		Random.InitState(node);
-		Program.Start();
-		Node n = Info.campainMap.GetArea(0).GetNode(node);
-		Info.campainNodeId = node;
-		Info.bonusReward = n.reward;
-		Info.SelectedGameMode = n.mode;
-		PlayerPrefs.SetString("LoadingLevel", n.track);
-		Info.SaveMyValues();
-		Application.LoadLevel("IntLoadingLevel");
+		StartNode(node);
 		Program.Frames(112);
 	}
 

@@ -11,17 +11,9 @@ public class RaceTests : GameTest {
 	Spline[] Lanes { get { Track t = Game.startupTrack; return new[] { t.mainTrackLeft, t.mainTrackCenter, t.mainTrackRight }; } }
 	PlayerLogic Ai { get { return Game.racers.First(r => r != Me); } }
 
-	// What NodeUI.Select sets for a node of the first cup, then the loading screen; go: on past the countdown.
+	// A race of the first cup; go: on past the countdown.
 	void Race(int node = 0, bool go = true) {
-		Random.InitState(node);
-		Load("VTREE");
-		Node n = Info.campainMap.GetArea(0).GetNode(node);
-		Info.campainNodeId = node;
-		Info.bonusReward = n.reward;
-		Info.SelectedGameMode = n.mode;
-		PlayerPrefs.SetString("LoadingLevel", n.track);
-		Info.SaveMyValues();
-		Load("IntLoadingLevel");
+		StartNode(node);
 		Program.Frames(go ? 112 : 2);
 	}
 
