@@ -259,6 +259,7 @@ public class MenuLogic : MonoBehaviour
         else
         {
 			toCallback.CompletePurchase();
+			Singleton<GlobalInformation>.instance.SaveMyValues();
 		}
 		
 		MountUI.cartImageEffects();

@@ -56,6 +56,7 @@ public class WeaponUpgradeUI : CustomizationUI
             cost = weaponUpgrade.GetCost(weaponUpgrade.currentRank);
 			price.text = LanguageManager.Instance.GetTextValue("Upgrade") + "\n" + Cost.ToString();
 			buyButton.image.sprite = upgrade;
+			buyButton.interactable = true;
         }
         else
         {

@@ -72,6 +72,30 @@ public class GarageTests : GameTest {
 	}
 
 	[Fact]
+	public void CoinsSpentOnItemsAreSaved() {
+		NewPlayer();
+		Program.Click("HonksTab");
+		Buy("BuyHonkButton 1");
+		Program.Click("EquipNoButton");
+		Program.Click("UpgradesTab");
+		Buy("UpgradeButton 1");
+		Load("MainMenu");
+		Assert.Equal(1100 - 300 - 150, Info.SilverCoins);
+	}
+
+	[Fact]
+	public void UpgradeFullForOneCharacterCanBeBoughtForTheNext() {
+		NewPlayer();
+		Info.SilverCoins = 5000;
+		Buy("TigButton");
+		Program.Click("UpgradesTab");
+		for (int i = 0; i < 3; i++) Buy("UpgradeButton 7");
+		Program.Click("MonkButton");
+		Buy("UpgradeButton 7");
+		Assert.Equal(1, Monk.GetWeaponUpgrade(PowerUpType.TacticalMine).currentRank);
+	}
+
+	[Fact]
 	public void WithoutTheCoinsNothingIsBought() {
 		NewPlayer();
 		Info.SilverCoins = 250;
