@@ -152,7 +152,7 @@ public static class MenuScenes {
 		GameObject options = Options(canvas, menu);
 		Build.Key(Build.Button("OptionsButton", canvas, "Options", Show(options, true)), "Options");
 		Build.Key(Build.Button("QuitButton", canvas, "Quit", menu.Quit), "Quit");
-		FacebookButton(canvas);
+		FacebookButton(canvas, menu);
 
 		Garage(canvas, menu);
 		BuyCoins(canvas, menu);
@@ -172,14 +172,15 @@ public static class MenuScenes {
 		return options;
 	}
 
-	static void FacebookButton(GameObject canvas) {
+	static void FacebookButton(GameObject canvas, MenuLogic menu) {
 		Button button = Build.Key(Build.Button("FacebookButton", canvas, "Facebook", null), "Facebook");
 		FacebookBtnCtl ctl = button.gameObject.AddComponent<FacebookBtnCtl>();
 		button.onClick.AddListener(ctl.fbBtnPressed);
 		GameObject dialog = Build.Ui("FacebookRequestDialog", canvas, false);
 		ctl.fbRequestDialog = dialog.AddComponent<FacebookRequestDialogCtl>();
 		Build.Key(Build.Text("FacebookRequestText", dialog, "Share your achievements on Facebook?"), "FacebookRequest");
-		Build.Key(Build.Button("FacebookShareButton", dialog, "Share", ctl.fbBtnProceed), "Share");
+		// Share also pays the menu's reward for sharing
+		Build.Key(Build.Button("FacebookShareButton", dialog, "Share", ctl.fbBtnProceed), "Share").onClick.AddListener(menu.GrantGold);
 		Build.Key(Build.Button("FacebookCancelButton", dialog, "Not now", ctl.fbBtnCancel), "NotNow");
 		Build.Key(Build.Button("FacebookNeverButton", dialog, "Never", ctl.fBBtnNever), "Never");
 	}
@@ -290,7 +291,9 @@ public static class MenuScenes {
 		confirm.AddComponent<SetConfirmPurchaseText>().text = Build.Text("ConfirmPurchasePrice", confirm, "");
 		Button yes = Build.Key(Build.Button("ConfirmBuyButton", confirm, "Yes", menu.Buy), "Yes");
 		yes.onClick.AddListener(Show(confirm, false));
-		Build.Key(Build.Button("CancelBuyButton", confirm, "No", Show(confirm, false)), "No");
+		Button no = Build.Key(Build.Button("CancelBuyButton", confirm, "No", Show(confirm, false)), "No");
+		// No also selects the current character again: MenuLogic.Buy buys a character while selectedCharTemp differs from it
+		no.onClick.AddListener(() => menu.SelectCharacter(Singleton<GlobalInformation>.instance.SelectedCharacter));
 
 		GameObject equip = Build.Ui("EquipPopUp", canvas, false);
 		menu.doYouWantToEquipScreen = equip;

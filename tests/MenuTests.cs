@@ -197,6 +197,22 @@ public class MenuTests : GameTest {
 	}
 
 	[Fact]
+	public void AfterNoTheNextYesBuysWhatItsPopupShows() {
+		NewPlayer("Tig");
+		Program.Click("MonkButton");
+		Program.Click("CancelBuyButton");
+		Program.Click("SharkButton");
+		Program.Click("CloseCoinsErrorButton");
+		Program.Click("WeaponsTab");
+		Program.Click("BuyWeaponButton 1");
+		Assert.Equal("400 coins", Text("ConfirmPurchasePrice"));
+		Program.Click("ConfirmBuyButton");
+		Assert.Equal(700, Info.SilverCoins);
+		Assert.False(Char(eCharacters.Monk).isPurchased);
+		Assert.True(Char(eCharacters.Tig).GetWeapon("TwinMissiles").isPurchased);
+	}
+
+	[Fact]
 	public void KartsAndSkinsShowTheirPriceAndAreBoughtAndEquipped() {
 		NewPlayer("Monk");
 		Program.Click("NextKartButton");
@@ -239,6 +255,18 @@ public class MenuTests : GameTest {
 		Assert.Contains("I just achieved Win_ArcadeRace playing", FB.Posts[0]);
 		Assert.Contains("I just achieved CollectBox playing", FB.Posts[1]);
 		Assert.Empty(Find<FacebookManager>().achievementList);
+	}
+
+	[Fact]
+	public void FacebookShareInTheMenuPays50SavedCoins() {
+		FB.Posts.Clear();
+		Start();
+		AchievmentManager.instance.AddAchievment(AchievmentType.CollectBox);
+		Program.Click("FacebookButton");
+		Program.Click("FacebookShareButton");
+		Assert.Single(FB.Posts);
+		Load("MainMenu");
+		Assert.Equal(1100 + 50, Info.SilverCoins);
 	}
 
 	[Fact]
