@@ -330,18 +330,19 @@ public class RaceModeTests : GameTest {
 	// ---- 11. The online match
 
 	[Fact]
-	public void OnlineMatchWaitsForOpponentsWithoutAServer() {
+	public void OnlineMatchFailsToConnectAndTheMainMenuSaysSo() {
 		BeforeTheTestDrive();
 		Program.Click("SkipTutorialButton");
 		Program.Click("MultiplayerButton");
-		Assert.Equal("MPScene", Application.loadedLevelName);
-		Assert.False(Info.SinglePlayer);
-		Wait(10);
-		Assert.Equal("Waiting for opponents...", Text("WaitingText"));
-		Assert.False(PhNetworkManager.instance.CanGo());
-		Assert.Empty(Game.racers);
-		Assert.Null(GameObject.Find("IntroScreen"));
-		Assert.Null(GameObject.Find("InGameUI"));
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Equal(Lang("MultiplayerFailed"), Text("MultiplayerFailed"));
+		Program.Click("CloseMultiplayerFailedButton");
+		Assert.Null(Text("MultiplayerFailed"));
+		foreach (string b in new[] { "PlayButton", "Cup1Button", "Cup1Race1Button" }) Program.Click(b);
+		Wait(4);
+		float start = Me.characterLogic.MySplinePos;
+		Wait(2);
+		Assert.True(Me.characterLogic.MySplinePos > start);
 	}
 
 	[Fact]
