@@ -70,15 +70,15 @@ public static class Build {
 		return c;
 	}
 
-	// Blank art and sound.
+	// Blank art and sound; a clip is named as its asset.
 	public static Sprite Sprite() { return new Sprite(); }
 	public static Texture2D Texture() { return new Texture2D(4, 4); }
-	public static AudioClip Clip() { return new AudioClip(); }
+	public static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 
-	// An AudioSource on go holding a blank clip.
-	public static AudioSource Audio(GameObject go) {
+	// An AudioSource on go holding a blank clip of that name.
+	public static AudioSource Audio(GameObject go, string clip) {
 		AudioSource a = go.AddComponent<AudioSource>();
-		a.clip = Clip();
+		a.clip = Clip(clip);
 		return a;
 	}
 }

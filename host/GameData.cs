@@ -149,7 +149,7 @@ public static class GameData {
 	}
 
 	static Honk Honk(string name, int price) {
-		return new Honk { name = name, price = price, isPurchased = price == 0, soundClip = Build.Clip(), icon = Build.Sprite(), description = name + "Description" };
+		return new Honk { name = name, price = price, isPurchased = price == 0, soundClip = Build.Clip(name), icon = Build.Sprite(), description = name + "Description" };
 	}
 
 }

@@ -64,10 +64,10 @@ public static class MenuScenes {
 
 	static void MenuSfx() {
 		MenuSFXController sfx = Build.Add<MenuSFXController>("MenuSFX");
-		sfx.forward = Build.Clip();
-		sfx.backwards = Build.Clip();
-		sfx.reward = Build.Clip();
-		sfx.purchase = Build.Clip();
+		sfx.forward = Build.Clip("Forward");
+		sfx.backwards = Build.Clip("Backwards");
+		sfx.reward = Build.Clip("Reward");
+		sfx.purchase = Build.Clip("Purchase");
 	}
 
 	// ---- the daily bonus: a reward for each of five days in a row
@@ -115,7 +115,7 @@ public static class MenuScenes {
 		GameData.Add();
 		Build.Add<UnityAnalytics>("UnityAnalytics");
 		GameObject music = Build.Go("Menu Music");
-		Build.Audio(music).loop = true;
+		Build.Audio(music, "MenuMusic").loop = true;
 		music.AddComponent<BackgroundMusic>();
 		MenuSfx();
 		Build.Add<PowerupManager>("PowerupManager").AllPowerUps = AllPowerUps();
@@ -365,7 +365,7 @@ public static class MenuScenes {
 		if (honkPrefab != null) return honkPrefab;
 		honkPrefab = EngineHost.NewPrefab("HonkUI");
 		honkPrefab.AddComponent<RectTransform>();
-		Build.Audio(honkPrefab);
+		Build.Audio(honkPrefab, "HonkPreview");
 		HonkUI ui = honkPrefab.AddComponent<HonkUI>();
 		ui.title = Build.Text("HonkTitle", honkPrefab, "");
 		ui.description = Build.Text("HonkDescription", honkPrefab, "");

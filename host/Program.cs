@@ -1,6 +1,7 @@
 // The host: does Unity's part for the game — builds its scenes, runs frames at a fixed step,
 // feeds the player's touches, tilt and keys, and shows the screen as text. Commands come on standard input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -74,12 +75,33 @@ public static class Program {
 		return true;
 	}
 
-	// The loaded scene's name, then every active Text: its GameObject's name and its text.
+	// The loaded scene's name, every active Text (its GameObject's name and its text), in a race each kart and each weapon on the track, then each sound playing.
 	public static string[] Screen() {
+		GameLogic game = GameLogic.Instance;
 		return new[] { "scene: " + Application.loadedLevelName }.Concat(
-			EngineHost.SceneObjects.Where(g => g.activeInHierarchy)
-			.SelectMany(g => g.GetComponents<Text>()).Where(t => t.enabled)
-			.Select(t => t.gameObject.name + ": " + (t.text ?? "").Replace("\n", " "))).ToArray();
+			Active<Text>().Where(t => t.enabled)
+			.Select(t => t.gameObject.name + ": " + (t.text ?? "").Replace("\n", " ")))
+			.Concat(game == null ? new string[0] : game.racers.Where(r => r != null).Select(r => Kart(game, r)))
+			.Concat(Active<ObstacleAI>().Select(o => "weapon " + o.name + ": lane " + Lane(o.myTrack, o.spline)))
+			.Concat(Active<AudioSource>().Where(a => a.isPlaying).Select(a => "sound: " + a.clip.name)).ToArray();
+	}
+
+	static IEnumerable<T> Active<T>() where T : Component {
+		return EngineHost.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>());
+	}
+
+	// A kart: place and lap as the HUD counts them, its lane, and what CharacterLogic, KartAI and its bomb hold.
+	static string Kart(GameLogic game, PlayerLogic r) {
+		CharacterLogic c = r.characterLogic;
+		string[] states = { c.MyGear < 0 ? "braking" : c.MyGear > 0 ? "nitro" : null, c.hitMode ? "hit" : null, c.slowMode ? "slowed" : null,
+			c.boostMode ? "boosted" : null, c.canBoost ? null : "can't boost", c.IsInvincible() ? "shield" : null, c.IsRingOfFire() ? "ring of fire" : null,
+			r.kartAI.InStupidMode() ? "dizzy" : null, r.bombOnMe != null && !r.bombOnMe.blown ? "carrying a bomb" : null };
+		return "kart " + (eCharacters)r.playerId + (r == game.ThePlayer ? " (you)" : "") + ": #" + (game.GetPosition(r) + 1) + ", lap " + (r.CurrentLap + 1) + "/" + (game.nLaps + 1)
+			+ ", lane " + Lane(c.MyTrack, c.MySpline) + string.Concat(states.Where(s => s != null).Select(s => ", " + s));
+	}
+
+	static string Lane(Track t, Spline s) {
+		return s == t.mainTrackLeft ? "left" : s == t.mainTrackCenter ? "centre" : s == t.mainTrackRight ? "right" : "none";
 	}
 
 	// A tap on the active GameObject of that name; "NAME N" taps the Nth of several (rows of a list share names).

@@ -187,8 +187,8 @@ public static class RaceScene {
 		mount.BaseStats.acceleration = acceleration;
 		SoundController sound = kart.AddComponent<SoundController>();
 		foreach (Sounds s in Enum.GetValues(typeof(Sounds)))
-			if (s != Sounds.None) sound.sounds.Add(new SoundController.SoundClip { key = s, value = Build.Clip() });
-		sound.crashSounds = new[] { Build.Clip() };
+			if (s != Sounds.None) sound.sounds.Add(new SoundController.SoundClip { key = s, value = Build.Clip(s.ToString()) });
+		sound.crashSounds = new[] { Build.Clip("Crash") };
 		AnimationController animation = kart.AddComponent<AnimationController>();
 		ParticleController particles = kart.AddComponent<ParticleController>();
 		Trigger(kart, new Vector3(1.6f, 1.5f, 2.5f));
@@ -344,14 +344,14 @@ public static class RaceScene {
 	static void Music() {
 		GameObject go = Build.Go("Music");
 		MusicController music = go.AddComponent<MusicController>();
-		music.musicSource = Build.Audio(go);
+		music.musicSource = Build.Audio(go, "ParkMusic");
 		music.audioList = new List<StringAudioClipElement> {
-			new StringAudioClipElement { key = "Park", value = Build.Clip() },
-			new StringAudioClipElement { key = "MPScene", value = Build.Clip() },
+			new StringAudioClipElement { key = "Park", value = Build.Clip("ParkMusic") },
+			new StringAudioClipElement { key = "MPScene", value = Build.Clip("MPSceneMusic") },
 		};
-		music.win = Build.Clip();
-		music.loss = Build.Clip();
-		music.intro = Build.Clip();
+		music.win = Build.Clip("Win");
+		music.loss = Build.Clip("Loss");
+		music.intro = Build.Clip("Intro");
 	}
 
 	// ---- the interface: HUD, countdown, waiting panel, pause and end-of-race panels

@@ -1,4 +1,5 @@
-// Stand-in for the phone platform: local notifications, the rate-this-app prompt, the achievements screen and the share sheet, kept on this machine.
+// Stand-in for the phone platform: local notifications, the rate-this-app prompt, the achievements screen and the share sheet, kept on this machine; what the phone would show is printed, one line each.
+using System;
 using System.Collections.Generic;
 
 namespace Platform {
@@ -16,6 +17,7 @@ namespace Platform {
 
 		public static void ScheduleNotification(int delaySeconds, bool sound, string message) {
 			Notifications.Add(new LocalNotification { delaySeconds = delaySeconds, sound = sound, message = message });
+			Console.WriteLine("phone: notification in " + delaySeconds + " s: " + message);
 		}
 
 		public static void CancelAllNotifications() {
@@ -24,14 +26,17 @@ namespace Platform {
 
 		public static void AskForRate() {
 			RatePromptsShown++;
+			Console.WriteLine("phone: rate prompt");
 		}
 
 		public static void ShowAchievements() {
 			AchievementScreensShown++;
+			Console.WriteLine("phone: achievements screen");
 		}
 
 		public static void Share(string post, System.Action onPosted) {
 			SharedPosts.Add(post);
+			Console.WriteLine("phone: share: " + post);
 			onPosted();
 		}
 	}
