@@ -70,10 +70,10 @@ public static class Build {
 		return c;
 	}
 
-	// Blank art and sound; a clip is named as its asset.
+	// Blank art and sound; a clip is named as its asset and lasts a second.
 	public static Sprite Sprite() { return new Sprite(); }
 	public static Texture2D Texture() { return new Texture2D(4, 4); }
-	public static AudioClip Clip(string name) { return new AudioClip { name = name }; }
+	public static AudioClip Clip(string name) { return new AudioClip { name = name, length = 1f }; }
 
 	// An AudioSource on go holding a blank clip of that name.
 	public static AudioSource Audio(GameObject go, string clip) {

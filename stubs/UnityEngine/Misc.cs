@@ -3,14 +3,18 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public class AudioClip : Object { }
+	public class AudioClip : Object {
+		public float length;
+	}
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public bool loop;
 		bool playing, paused;
-		public bool isPlaying { get { return playing && !paused && enabled && gameObject.activeInHierarchy; } }
-		public void Play() { playing = enabled && gameObject.activeInHierarchy; paused = false; }
+		float started;
+		// a clip that does not loop ends after its length
+		public bool isPlaying { get { return playing && !paused && enabled && gameObject.activeInHierarchy && (loop || clip != null && Time.realtimeSinceStartup - started < clip.length); } }
+		public void Play() { playing = enabled && gameObject.activeInHierarchy; paused = false; started = Time.realtimeSinceStartup; }
 		public void Stop() { playing = paused = false; }
 		public void Pause() { paused = playing; }
 		public void UnPause() { paused = false; }
