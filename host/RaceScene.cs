@@ -417,6 +417,7 @@ public static class RaceScene {
 		paused.soundControllers = new AudioSource[0];
 		Build.Key(Build.Text("PausedText", paused.pausedUI, "Paused"), "Pause");
 		Build.Key(Build.Button("ResumeButton", paused.pausedUI, "Resume", paused.ResumeGame), "Resume");
+		Build.Key(Build.Button("RestartButton", paused.pausedUI, "Restart", end.Reset), "Restart");
 		paused.allSounds = Build.Key(Build.Toggle("SoundToggle", paused.pausedUI, "Sound", true, on => paused.ToggleAllSounds()), "Sound");
 		paused.musicSounds = Build.Key(Build.Toggle("MusicToggle", paused.pausedUI, "Music", true, on => paused.ToggleMusicSounds()), "Music");
 		paused.accelerometerToggle = Build.Key(Build.Toggle("AccelerometerToggle", paused.pausedUI, "Tilt to steer", false, on => InputManager.instance.AccelerometerSource(on)), "TiltToSteer");

@@ -39,6 +39,7 @@ public class InputManager : MonoBehaviour
 	protected int swaps = 0;
 	protected float dragDistance = 0.0f;
 	protected float gestureTime = 0;
+	protected float swipeUpTime = -1.0f;
 	
 	public bool accelerometerSource = false;
 	
@@ -251,8 +252,12 @@ public class InputManager : MonoBehaviour
 					if(Mathf.Abs(dY) > Screen.height/sensitivityY) {
 						if(dY < 0) {
 							gestureLast = InputGesture.GESTURE_SWIPE_DOWN;				
+						} else if(mouseDownTime > swipeUpTime && mouseDownTime - swipeUpTime < 0.5f) {
+							gestureLast = InputGesture.GESTURE_SWIPE_DOUBLE_UP;
+							swipeUpTime = Time.realtimeSinceStartup;
 						} else {
 							gestureLast = InputGesture.GESTURE_SWIPE_UP;				
+							swipeUpTime = Time.realtimeSinceStartup;
 						}
 					}
 					

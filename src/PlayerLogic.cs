@@ -205,6 +205,8 @@ public class PlayerLogic : PlayerBase
                     GameLogic.Instance.playersInPosition[positions].EliminationEndGame();
                     GameLogic.Instance.playersInPosition[positions-1].EliminationEndGame();
                 }
+                GameLogic.Instance.playersInPosition[positions].matchEnded = true;
+                GameLogic.Instance.playersInPosition[positions - 1].matchEnded = true;
                 GameLogic.Instance.racers.Remove(GameLogic.Instance.playersInPosition[positions]);
                 GameLogic.Instance.racers.Remove(GameLogic.Instance.playersInPosition[positions - 1]);
             }

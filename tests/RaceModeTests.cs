@@ -152,6 +152,18 @@ public class RaceModeTests : GameTest {
 	}
 
 	[Fact]
+	public void KartKnockedOutOfEliminationDrivesThroughABoxWithoutAnError() {
+		Race(1);
+		foreach (PlayerLogic ai in Ais) ai.CurrentLap = 1;
+		Wait(1);
+		EndLap();
+		PlayerLogic outAi = Object.FindObjectsOfType<PlayerLogic>().Single(p => p != Me && !Game.racers.Contains(p));
+		Place(outAi, 1, 0.45f * Lane(1).Length - 5);
+		Wait(1.5f);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void TimeAttackRacesTheClockAloneAndPlacesByTime() {
 		Race(3);
 		Assert.Single(Game.racers);
@@ -203,6 +215,18 @@ public class RaceModeTests : GameTest {
 		Program.Click("ExitButton");
 		Assert.Equal("MapSelection", Application.loadedLevelName);
 		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void PauseRestartStartsTheSameRaceAgainFromItsCountdownUnpaused() {
+		MapRace();
+		Program.Click("PauseButton");
+		Program.Click("RestartButton");
+		Assert.Equal("Park", Application.loadedLevelName);
+		Assert.Equal(new object[] { 0, GameMode.ArcadeRace, false, 1f }, new object[] { Info.campainNodeId, Info.SelectedGameMode, Game.IsPaused(), Time.timeScale });
+		Wait(1);
+		Assert.Equal("3", Text("CountdownText"));
+		Assert.Equal(10, Me.characterLogic.MySplinePos);
 	}
 
 	[Fact]

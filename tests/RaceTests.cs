@@ -181,6 +181,21 @@ public class RaceTests : GameTest {
 	}
 
 	[Fact]
+	public void OneSwipeUpDropsTheBombAndASecondUndoesBraking() {
+		Race();
+		Calm();
+		Swipe(Vector3.down);
+		TimeBomb bomb = Me.EquipTimedBomb(Object.FindObjectOfType<BombPickup>().bombPrefab);
+		Program.Frames(1);
+		Swipe(Vector3.up);
+		Assert.True(bomb.blown);
+		Assert.Equal(-1, Kart.MyGear);
+		Swipe(Vector3.up);
+		Assert.Equal(0, Kart.MyGear);
+		Assert.False(Kart.slowedDown);
+	}
+
+	[Fact]
 	public void BoxesGiveAWeaponForThePlaceBombBoxesBlowUpOnTheirOwnerAndBoxesComeBack() {
 		Race();
 		Calm();
