@@ -53,7 +53,11 @@ public class AchievmentManager : Singleton<AchievmentManager>
 			return;
 		TextReader reader = new StreamReader(filepath);
 		XmlSerializer x = new XmlSerializer(typeof(List<DictionaryElement<string,int>>));
-		progress = (List<DictionaryElement<string,int>>)x.Deserialize(reader);
+		try {
+			progress = (List<DictionaryElement<string,int>>)x.Deserialize(reader);
+		} catch(System.Exception e) {
+			Debug.LogError(e.Message);
+		}
 		reader.Close();
 	}
 }

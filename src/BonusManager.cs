@@ -19,6 +19,12 @@ public class BonusManager : MonoBehaviour
         DateTime currentTime = DateTime.Now;
         // Calculate date by setting yesterday
         DateTime yesterday = currentTime.AddDays(-1);
+        // Already logged in today - the day's reward was given
+        if (Singleton<GlobalInformation>.instance.lastDayLoggedin == currentTime.Day && Singleton<GlobalInformation>.instance.lastMonthLoggedin == currentTime.Month)
+        {
+            dailyUi[Singleton<GlobalInformation>.instance.consecutiveDays].highlightLayer.enabled = true;
+            return;
+        }
         // Date check - is the yesterday date the same as last time saved
         if (Singleton<GlobalInformation>.instance.lastDayLoggedin == yesterday.Day && Singleton<GlobalInformation>.instance.lastMonthLoggedin == yesterday.Month)
         {   // It is a consecutive day

@@ -135,19 +135,28 @@ public class CustomizationManager : Singleton<CustomizationManager> {
 				
 		XmlSerializer xmlSerializer = new XmlSerializer(typeof(List<SerializableCharacter>));
 		
-		List<SerializableCharacter> save = (List<SerializableCharacter>) xmlSerializer.Deserialize(textReader);
-		textReader.Close();
+		List<SerializableCharacter> save;
+		try {
+			save = (List<SerializableCharacter>) xmlSerializer.Deserialize(textReader);
+		} catch (System.Exception e) {
+			Debug.LogError(e.Message);
+			return;
+		} finally {
+			textReader.Close();
+		}
 		
 		try {
 			for(int i = 0; i < save.Count; ++i) {
 				
 				Character charRef = GetCharacter(save[i].id);
+				if(charRef == null) continue;
 				
 				charRef.isPurchased 	= save[i].isPurchased;
 				charRef.isPurchasable 	= save[i].isPurchasable;
 	
 				for(int j = 0; j < save[i].packs.Count; ++j) {
 					Pack packRef = charRef.GetPack(save[i].packs[j].name);
+					if(packRef == null) continue;
 					packRef.isPurchased = save[i].packs[j].isPurchased;
 				}
 				
@@ -157,25 +166,30 @@ public class CustomizationManager : Singleton<CustomizationManager> {
 				
 				for(int j = 0; j < save[i].weapons.Count; ++j) {
 					Weapon weapRef = charRef.GetWeapon(save[i].weapons[j].name);
+					if(weapRef == null) continue;
 					weapRef.isPurchased = save[i].weapons[j].isPurchased;
 				}
 				
 				for(int k = 0; k < save[i].upgrades.Count; ++k) {
 					WeaponUpgrade upgradeRef = charRef.GetWeaponUpgrade( save[i].upgrades[k].id );
+					if(upgradeRef == null) continue;
 					upgradeRef.currentRank = save[i].upgrades[k].currentRank;
 				}
 	
 				for(int j = 0; j < save[i].honks.Count; ++j) {
 					Honk honkRef = charRef.GetHonk(save[i].honks[j].name);
+					if(honkRef == null) continue;
 					honkRef.isPurchased = save[i].honks[j].isPurchased;
 				}
 				
 				for(int j = 0; j < save[i].mounts.Count; ++j) {
 					Mount mountRef = charRef.GetMount(save[i].mounts[j].name);
+					if(mountRef == null) continue;
 					mountRef.isPurchased = save[i].mounts[j].isPurchased;
 					
 					for(int k = 0; k < save[i].mounts[j].skins.Count; ++k) {
 						MountSkin skinRef = mountRef.GetSkin(save[i].mounts[j].skins[k].name);
+						if(skinRef == null) continue;
 						skinRef.isPurchased = save[i].mounts[j].skins[k].isPurchased;
 					}
 				}

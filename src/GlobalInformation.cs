@@ -163,7 +163,10 @@ public class GlobalInformation : Singleton<GlobalInformation>
 		string filepath = Application.persistentDataPath +  "/KartInformation.xml";
 
         if (!File.Exists(filepath))
+        {   // A new player has no best times to clean
+            PlayerPrefs.SetString("KartInformation_BestTimes_Leak_Cleaned", "true");
             return;
+        }
 
         if (PlayerPrefs.HasKey("KartInformation_BestTimes_Leak_Cleaned"))
         {
@@ -175,7 +178,15 @@ public class GlobalInformation : Singleton<GlobalInformation>
         XmlSerializer x = new XmlSerializer(typeof(GlobalInformationSerialize));
 
         GlobalInformationSerialize toDeserialize = new GlobalInformationSerialize();
-        toDeserialize = (GlobalInformationSerialize)x.Deserialize(reader);
+        try
+        {
+            toDeserialize = (GlobalInformationSerialize)x.Deserialize(reader);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e.Message);
+            toDeserialize = null;
+        }
 
         bool hasToSave = false;
 
@@ -267,6 +278,12 @@ public class GlobalInformationSerialize
     public int wins { get { return Singleton<GlobalInformation>.instance.wins; } set { Singleton<GlobalInformation>.instance.wins = value; } }
     public int losses { get { return Singleton<GlobalInformation>.instance.losses; } set { Singleton<GlobalInformation>.instance.losses = value; } }
     public List<StringFloatElement> bestTimes { get { return Singleton<GlobalInformation>.instance.bestTimes; } set { Singleton<GlobalInformation>.instance.bestTimes = value; } }
+
+    public int mpWeaponsOffensiveLaunched { get { return Singleton<GlobalInformation>.instance.mpWeaponsOffensiveLaunched; } set { Singleton<GlobalInformation>.instance.mpWeaponsOffensiveLaunched = value; } }
+    public int mpWeaponsOffensiveHit { get { return Singleton<GlobalInformation>.instance.mpWeaponsOffensiveHit; } set { Singleton<GlobalInformation>.instance.mpWeaponsOffensiveHit = value; } }
+    public int mpWins { get { return Singleton<GlobalInformation>.instance.mpWins; } set { Singleton<GlobalInformation>.instance.mpWins = value; } }
+    public int mpLosses { get { return Singleton<GlobalInformation>.instance.mpLosses; } set { Singleton<GlobalInformation>.instance.mpLosses = value; } }
+    public List<StringFloatElement> mpBestTimes { get { return Singleton<GlobalInformation>.instance.mpBestTimes; } set { Singleton<GlobalInformation>.instance.mpBestTimes = value; } }
 
     public GameMode SelectedGameMode { get { return Singleton<GlobalInformation>.instance.SelectedGameMode; } set { Singleton<GlobalInformation>.instance.SelectedGameMode = value; } }
 }

@@ -65,16 +65,32 @@ public class Map
 		XmlReaderSettings settings = new XmlReaderSettings();
 		settings.XmlResolver = null;
 		XmlReader reader = XmlReader.Create(tr, settings);
-		SerializableMap smap = (SerializableMap) deserializer.Deserialize(reader);
-		reader.Close();
-		tr.Close();
+		SerializableMap smap;
+		try
+		{
+			smap = (SerializableMap) deserializer.Deserialize(reader);
+		}
+		catch(System.Exception e)
+		{
+			Debug.LogError(e.Message);
+			return;
+		}
+		finally
+		{
+			reader.Close();
+			tr.Close();
+		}
 		
 		for(int a = 0 ; a < smap.areas.Count ; a++)
 		{
 			Area area = GetArea(smap.areas[a].id);
+			if(area == null)
+				continue;
 			for(int n = 0 ; n < smap.areas[a].nodes.Count ; n++)
 			{
 				Node node = area.GetNode(smap.areas[a].nodes[n].id);
+				if(node == null)
+					continue;
 				node.isDone = smap.areas[a].nodes[n].isDone;
 				node.placement = smap.areas[a].nodes[n].placement;
 			}

@@ -149,7 +149,7 @@ public class MenuLogic : MonoBehaviour
 			}
 		}
 		
-		if(temp == null)
+		if(temp == null || (int) temp.myID != character)
         {
 			Debug.Log("The heck did you select?");
 			return;

@@ -61,6 +61,12 @@ public class MenuTests : GameTest {
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Equal(2, Info.consecutiveDays);
 		Assert.Equal(DateTime.Now.Day, Info.lastDayLoggedin);
+		// A second start on the same day shows the day again and gives nothing more.
+		Restart("VTREE");
+		Program.Click("Title");
+		Assert.Equal(2, Highlighted());
+		Assert.Equal(1100, Info.SilverCoins);
+		Assert.Equal(2, Info.consecutiveDays);
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -29,5 +30,11 @@ public class SaveTests : GameTest {
 		Assert.True(tig.isPurchased);
 		Assert.True(tig.honks[1].isPurchased);
 		Assert.False(Singleton<CustomizationManager>.instance.GetCharacter(eCharacters.Shark).isPurchased);
+
+		// A kart the game no longer has is passed over, and the rest of the save is still read.
+		string path = Application.persistentDataPath + "/CustomizationInformation.xml";
+		File.WriteAllText(path, File.ReadAllText(path).Replace("<name>SportMount</name>", "<name>OldMount</name>"));
+		Restart("MainMenu");
+		Assert.True(Singleton<CustomizationManager>.instance.GetCharacter(eCharacters.Tig).honks[1].isPurchased);
 	}
 }
