@@ -81,11 +81,11 @@ public class TimeBomb : MonoBehaviour {
             player.characterLogic.GetHit();
         }
 
-        if (creator == GameLogic.Instance.ThePlayer) {
+        if (player && creator == GameLogic.Instance.ThePlayer) {
             AchievmentManager.instance.AddAchievment(AchievmentType.HitWithBombBox);
         }
 
-        if (player.playerLogic == GameLogic.Instance.ThePlayer) {
+        if (player && player.playerLogic == GameLogic.Instance.ThePlayer) {
             AchievmentManager.instance.AddAchievment(AchievmentType.DamagedByBombBox);
         }
 

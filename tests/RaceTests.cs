@@ -181,6 +181,15 @@ public class RaceTests : GameTest {
 	}
 
 	[Fact]
+	public void ABombOnNoKartBlowsUpAndIsGone() {
+		Race();
+		TimeBomb bomb = Object.Instantiate(Object.FindObjectOfType<BombPickup>().bombPrefab).GetComponent<TimeBomb>();
+		bomb.timeToBlow = 0.5f;
+		Wait(1.5f);
+		Assert.True(bomb == null);
+	}
+
+	[Fact]
 	public void OneSwipeUpDropsTheBombAndASecondUndoesBraking() {
 		Race();
 		Calm();
