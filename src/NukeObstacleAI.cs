@@ -27,7 +27,7 @@ public class NukeObstacleAI : ObstacleAI {
 		Invoke("SelfDestruct",2f); 	
 	
 		RaycastHit[] hits;
-		hits = Physics.SphereCastAll (transform.position,aoeDamageRange,transform.right);
+		hits = Physics.SphereCastAll (transform.position,aoeDamageRange,transform.right,0f);
 	
 		for(int i = 0; i < hits.Length; i++) {
 			PlayerLogic hit = hits[i].collider.gameObject.GetComponent<PlayerLogic>();
@@ -44,7 +44,7 @@ public class NukeObstacleAI : ObstacleAI {
 			meshes[i].enabled = false;
 		}
 		RaycastHit[] hits;
-		hits = Physics.SphereCastAll (transform.position,aoeDamageRange,transform.right);
+		hits = Physics.SphereCastAll (transform.position,aoeDamageRange,transform.right,0f);
 	
 		for(int i = 0; i < hits.Length; i++) {
 			PlayerLogic hit = hits[i].collider.gameObject.GetComponent<PlayerLogic>();
@@ -61,7 +61,7 @@ public class NukeObstacleAI : ObstacleAI {
 			meshes[i].enabled = false;
 		}
 		RaycastHit[] hits;
-		hits = Physics.SphereCastAll (transform.position,aoeDamageRange,transform.right);
+		hits = Physics.SphereCastAll (transform.position,aoeDamageRange,transform.right,0f);
 	
 		for(int i = 0; i < hits.Length; i++) {
 			PlayerLogic hit = hits[i].collider.gameObject.GetComponent<PlayerLogic>();

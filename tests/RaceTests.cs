@@ -181,6 +181,22 @@ public class RaceTests : GameTest {
 	}
 
 	[Fact]
+	public void AtomicBombSparesKartsOutOfItsRange() {
+		Race();
+		PlayerLogic[] ai = Game.racers.Where(r => r != Me).ToArray();
+		foreach (PlayerLogic r in ai) Place(r, 2, 400);
+		Place(ai[0], 1, 275);
+		Place(ai[1], 0, 50);
+		Place(Me, 1, 10);
+		Program.Frames(1);
+		Calm();
+		Object.FindObjectOfType<PowerUpAtomicBomb>().Use(Me);
+		for (int i = 0; i < 200 && !ai[0].characterLogic.hitMode; i++) Program.Frames(1);
+		Assert.True(ai[0].characterLogic.hitMode);
+		Assert.False(ai[1].characterLogic.hitMode);
+	}
+
+	[Fact]
 	public void ABombOnNoKartBlowsUpAndIsGone() {
 		Race();
 		TimeBomb bomb = Object.Instantiate(Object.FindObjectOfType<BombPickup>().bombPrefab).GetComponent<TimeBomb>();
