@@ -271,10 +271,12 @@ public class SkateCamera : Singleton<SkateCamera> {
     private void OnTriggerEnter(Collider other) {
         if (GameLogic.Instance.ThePlayer && GameLogic.Instance.ThePlayer.characterLogic) {
             if (other.tag == "CameraTurnRight") {
-                StartCoroutine(IncrementTilt(tiltChange));
+                StopCoroutine("ReduceTilt");
+                StartCoroutine("IncrementTilt", tiltChange);
             }
             if (other.tag == "CameraTurnLeft") {
-                StartCoroutine(ReduceTilt(-tiltChange));
+                StopCoroutine("IncrementTilt");
+                StartCoroutine("ReduceTilt", -tiltChange);
             }
         }
     }
@@ -282,11 +284,13 @@ public class SkateCamera : Singleton<SkateCamera> {
     private void OnTriggerExit(Collider other) {
 
         if (other.tag == "CameraTurnRight") {
-            StartCoroutine(ReduceTilt(0));
+            StopCoroutine("IncrementTilt");
+            StartCoroutine("ReduceTilt", 0f);
         }
 
         if (other.tag == "CameraTurnLeft") {
-            StartCoroutine(IncrementTilt(0.0f));
+            StopCoroutine("ReduceTilt");
+            StartCoroutine("IncrementTilt", 0.0f);
         }
     }
     public float tiltAngle;
