@@ -3,7 +3,9 @@ using UnityEngine;
 public class PowerUpHitAll : PowerUp {
     public override void Use(PlayerLogic user)
     {
-        user.characterLogic.GetHit();
+        foreach (PlayerLogic player in FindObjectsOfType<PlayerLogic>())
+            if (player != user)
+                player.characterLogic.GetHit();
     }
 
     public override void Upgrade(PlayerLogic user)

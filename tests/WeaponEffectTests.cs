@@ -193,10 +193,11 @@ public class WeaponEffectTests : GameTest {
 	}
 
 	[Fact]
-	public void JinxHitsItsUser() {
+	public void JinxHitsEveryOtherKart() {
 		Race(11);
 		Use(3);
-		Assert.True(MyKart.hitMode);
+		Assert.All(Others, p => Assert.True(p.characterLogic.hitMode));
+		Assert.False(MyKart.hitMode);
 	}
 
 	[Fact]
