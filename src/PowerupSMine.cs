@@ -32,6 +32,8 @@ public class PowerupSMine : PowerupMine{
     }
 
     public override void Upgrade(PlayerLogic user) {
-        MovSpeed += MovSpeed * (CustomizationManager.instance.GetCharacter(user.playerId).GetWeaponUpgrade(TypeOfPowerup).GetWeaponEffectiveness()/100f);
+        if (!upgraded)
+            MovSpeed += MovSpeed * (CustomizationManager.instance.GetCharacter(user.playerId).GetWeaponUpgrade(TypeOfPowerup).GetWeaponEffectiveness()/100f);
+        upgraded = true;
     }
 }

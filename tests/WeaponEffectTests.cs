@@ -99,6 +99,8 @@ public class WeaponEffectTests : GameTest {
 		Vector3 from = mine.transform.position;
 		Program.Frames(3);
 		Assert.Equal(mine.objectSpeed * 3 * Program.Step, Vector3.Distance(from, mine.transform.position), 2);
+		Use(2);
+		Assert.Equal(2, Object.FindObjectsOfType<ObstacleAI>().Count(o => o.MyCreator == Me && o.objectSpeed == mine.objectSpeed));
 	}
 
 	[Fact]
