@@ -41,7 +41,8 @@ public class SimpleMovingAI : MonoBehaviour {
 		
 		if(Vector3.Distance (sourcePos, pos) >= distance ) {
 			if(loopOneWay) {
-				transform.position  = v1;
+				transform.localPosition  = v1;
+				fakeAccel = -Speed;
 			}else if(loopTwoWay) {
 				if(targetPos == v2) {
 					targetPos = v1;
