@@ -585,7 +585,7 @@ public class CharacterLogic : PlayerBase
     /// <param name="timeLast">The timespan to start the invincibility in</param>
     public void MakeInvincible(float timeLast = 0)
     {
-        invincibleCounter = -(timeLast - invincibleTime);
+        invincibleCounter = (timeLast == 0) ? 0 : -(timeLast - invincibleTime);
         soundController.PlayWeaponSound(Sounds.InvulnerabilityStart, false, true);
     }
     /// <summary>
@@ -594,7 +594,7 @@ public class CharacterLogic : PlayerBase
     /// <param name="timeLast">The timespan to start the invincibility in</param>
     public void MakeRingOfFire(float timeLast = 0)
     {
-        ringOfFireCounter = -(timeLast - ringOfFireTime);
+        ringOfFireCounter = (timeLast == 0) ? 0 : -(timeLast - ringOfFireTime);
         soundController.PlayWeaponSound(Sounds.RingOfFireStart, false, true);
     }
     /// <summary>
@@ -604,7 +604,7 @@ public class CharacterLogic : PlayerBase
 	public void GetBoostSabotaged(float duration)
     {
 		StopCoroutine("DoBoostSabotaged");
-        StartCoroutine("DoBoostSabotaged", 6f);
+        StartCoroutine("DoBoostSabotaged", duration);
     }
     public IEnumerator DoBoostSabotaged(float duration)
     {

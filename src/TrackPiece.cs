@@ -21,7 +21,7 @@ public class TrackPiece : MonoBehaviour {
 			{
 				Gizmos.DrawLine( nodes[i].Position, nodes[i+1].Position);
 			}
-			else
+			else if (i > 0)
 			{
 				Vector3 arrowDirection = nodes[i].Position - nodes[i-1].Position;
 				arrowDirection.Normalize();
