@@ -99,6 +99,8 @@ public class WeaponEffectTests : GameTest {
 		Vector3 from = mine.transform.position;
 		Program.Frames(3);
 		Assert.Equal(mine.objectSpeed * 3 * Program.Step, Vector3.Distance(from, mine.transform.position), 2);
+		Use(2);
+		Assert.Equal(2, Object.FindObjectsOfType<ObstacleAI>().Count(o => o.MyCreator == Me && o.objectSpeed == mine.objectSpeed));
 	}
 
 	[Fact]
@@ -193,10 +195,11 @@ public class WeaponEffectTests : GameTest {
 	}
 
 	[Fact]
-	public void JinxHitsItsUser() {
+	public void JinxHitsEveryOtherKart() {
 		Race(11);
 		Use(3);
-		Assert.True(MyKart.hitMode);
+		Assert.All(Others, p => Assert.True(p.characterLogic.hitMode));
+		Assert.False(MyKart.hitMode);
 	}
 
 	[Fact]
