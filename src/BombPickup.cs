@@ -31,7 +31,7 @@ public class BombPickup : Collectable
 		{
 			
 			GameObject g = Instantiate(onCollectParticle) as GameObject;
-			g.transform.SetParent(transform);
+			g.transform.position = transform.position;
 			Destroy(g, onCollectParticleTimer);
 		}
 		

@@ -75,7 +75,7 @@ public class Collectable : MonoBehaviour
 		{
 			
 			GameObject g = Instantiate(onCollectParticle) as GameObject;
-            g.transform.SetParent(transform); 
+            g.transform.position = transform.position;
 			Destroy(g, onCollectParticleTimer);
 		}
 

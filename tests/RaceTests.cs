@@ -204,6 +204,7 @@ public class RaceTests : GameTest {
 		Place(Me, 1, 0.45f * Lanes[1].Length - 15);
 		Wait(0.6f);
 		Assert.False(box.activeSelf);
+		Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "BoxBurst(Clone)" && t.position == box.transform.position);
 		Assert.Equal("10", Text("CoinsText"));
 		Wait(0.7f);
 		Assert.True(Shown("UseButton0"));
