@@ -46,6 +46,7 @@ public class KartAI : AILogic
 
 				equipped[priorityOfEquip[i]]=PowerUpType.Null;
 				priorityOfEquip[i]=-1;
+				break;
 			}
 			
 		}

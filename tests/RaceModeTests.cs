@@ -92,6 +92,7 @@ public class RaceModeTests : GameTest {
 		Place(ai, 1, 100);
 		Place(Me, 1, 40);
 		ai.EquipPower(0, ai.GetComponentInChildren<PowerUpMissile>());
+		ai.EquipPower(1, ai.GetComponentInChildren<PowerupMine>());
 		Wait(2);
 		Assert.NotNull(ai.PowerUpEquipped[0]);
 		Assert.False(Fired(ai));
@@ -99,6 +100,7 @@ public class RaceModeTests : GameTest {
 		Place(Me, 1, ai.characterLogic.MySplinePos + 60);
 		Assert.True(Until(() => ai.PowerUpEquipped[0] == null, 2));
 		Assert.True(Fired(ai));
+		Assert.NotNull(ai.PowerUpEquipped[1]);
 
 		Wait(6);
 		Place(ai, 1, 150);
