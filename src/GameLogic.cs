@@ -345,11 +345,11 @@ public class GameLogic : MonoBehaviour {
         if (Singleton<GlobalInformation>.instance.posID >= 0)
         {
             PositionPlayerInTrack(this.ThePlayer, Singleton<GlobalInformation>.instance.posID, 0f);
-            randomList.Remove(0);
+            randomList.Remove(Singleton<GlobalInformation>.instance.posID);
         }
         else
         {
-            int rFirst = randomList[Random.Range(0, randomList.Count - 1)];
+            int rFirst = randomList[Random.Range(0, randomList.Count)];
             PositionPlayerInTrack(this.ThePlayer, rFirst, 0f);
             randomList.Remove(rFirst);
         }
@@ -357,7 +357,9 @@ public class GameLogic : MonoBehaviour {
 		
 		foreach (PlayerLogic pl in racers)
 		{
-			int r = randomList[Random.Range(0, randomList.Count - 1)];
+			if (pl == ThePlayer)
+				continue;
+			int r = randomList[Random.Range(0, randomList.Count)];
             if (tutorialMode)
             {
                 PositionPlayerInTrack(ThePlayer, 1, 0f);

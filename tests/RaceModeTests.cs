@@ -228,7 +228,7 @@ public class RaceModeTests : GameTest {
 		Assert.Equal(new object[] { 0, GameMode.ArcadeRace, false, 1f }, new object[] { Info.campainNodeId, Info.SelectedGameMode, Game.IsPaused(), Time.timeScale });
 		Wait(1);
 		Assert.Equal("3", Text("CountdownText"));
-		Assert.Equal(10, Me.characterLogic.MySplinePos);
+		Assert.Equal(5, Me.characterLogic.MySplinePos);
 	}
 
 	[Fact]

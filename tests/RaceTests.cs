@@ -53,6 +53,7 @@ public class RaceTests : GameTest {
 		foreach (string b in new[] { "SkipTutorialButton", "PlayButton", "Cup1Button", "Cup1Race1Button" }) Program.Click(b);
 		Program.Frames(2);
 		Assert.Equal("Park", Application.loadedLevelName);
+		Assert.True(Game.racers.All(r => r == Me || r.characterLogic.MySplinePos > Kart.MySplinePos + 4));
 		List<string> counts = new List<string>();
 		bool pauseDuringCount = false;
 		for (int i = 0; i < 125; i++) {
@@ -246,6 +247,7 @@ public class RaceTests : GameTest {
 	[Fact]
 	public void TimePickupsCountCheckpointsInTimeAttack() {
 		Race(3, false);
+		Place(Me, 1, Kart.MySplinePos);
 		Assert.Single(Game.racers);
 		Assert.Equal("1/1", Text("LapText"));
 		Assert.Equal("c: 0", Text("CheckpointText"));

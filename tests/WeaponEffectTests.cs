@@ -80,8 +80,7 @@ public class WeaponEffectTests : GameTest {
 	[Fact]
 	public void SlidingMineLaidOnItsUserSparesItAndHitsTheKartBehind() {
 		Race(6);
-		Program.Swipe(Vector3.left);
-		Program.Swipe(Vector3.left);
+		Game.PositionPlayerInTrack(Me, 0, MyKart.MySplinePos);
 		Assert.Equal(MyKart.MyTrack.mainTrackLeft, MyKart.MySpline);
 		PlayerLogic rival = Rival;
 		RunOnto(rival, Use(2) + 3);

@@ -28,7 +28,7 @@ public class WeaponTests : GameTest {
 	void Race(string race = "Cup1Race1Button") {
 		Program.Click("PlayButton");
 		Program.Click("Cup1Button");
-		UnityEngine.Random.InitState(1);
+		UnityEngine.Random.InitState(8);
 		Program.Click(race);
 		for (int i = 0; i < 100 && (GameLogic.Instance == null || Me == null); i++) Program.Frames(1);
 	}
@@ -154,7 +154,7 @@ public class WeaponTests : GameTest {
 	public void WarpShotSwapsTheUserAndTheKartItHits() {
 		RaceWith("WarpShot");
 		Program.Run("key 1");
-		PlayerLogic target = Close(1);
+		PlayerLogic target = Close(1, 3, 21);
 		float mine = Me.characterLogic.MySplinePos, theirs = target.characterLogic.MySplinePos;
 		Fire();
 		Program.Frames(6);
