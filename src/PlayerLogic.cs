@@ -672,7 +672,7 @@ public void HandleInput (GameLogic.GameEvent _event)
     {
         if (!honkId.Contains("Standard"))
         {
-            soundController.UpdateSound(Sounds.Honk, Singleton<CustomizationManager>.instance.GetCharacter(Singleton<GlobalInformation>.instance.SelectedCharacter).GetHonk(honkId).soundClip);
+            soundController.UpdateSound(Sounds.Honk, Singleton<CustomizationManager>.instance.GetCharacter(characterId).GetHonk(honkId).soundClip);
         }
 
         mountCharacter.Customize(characterId, mountId, skinId);
