@@ -91,6 +91,7 @@ public class WeaponEffectTests : GameTest {
 	[Fact]
 	public void SlidingMineSweepsBetweenTheOuterLanesFasterWithItsRank() {
 		Race(6, 8);
+		foreach (PlayerLogic p in Others) p.kartAI.enabled = false;
 		Use(2);
 		ObstacleAI mine = MyMine;
 		Assert.True(mine.objectSpeed > 5);
