@@ -299,10 +299,10 @@ public class CharacterLogic : PlayerBase
             transform.rotation = Quaternion.LookRotation(v);
         }
     }
-    public float SpeedQuoficcient { get { return speed / mountCharacter.BaseStats.maxSpeed; } }
+    public float SpeedCoefficient { get { return speed / mountCharacter.BaseStats.maxSpeed; } }
     public float MaximumSpeedPossible { get { return mountCharacter.BaseStats.maxSpeed + ((mountCharacter.BaseStats.maxSpeed) * CharStats.boostModifier) + (mountCharacter.BaseStats.maxSpeed * 5 * CharStats.topSpeedModifier); } }
     public bool CanGearUp() { return MyGear < MaxGear && nitroTimer > 0; }
-    public float NitroTimeCoeficcient() { return nitroTimer / CharStats.NitroSpendTimer; }
+    public float NitroTimeCoefficient() { return nitroTimer / CharStats.NitroSpendTimer; }
 
     public void CancelLaneSwapping()
     {

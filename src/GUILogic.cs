@@ -213,7 +213,7 @@ public class GUILogic : MonoBehaviour {
 		{
 			var v2ImgSize = nitro.GetComponent<RectTransform>().sizeDelta;
 			var v3ImgPos = fullNitroPos;
-			v2ImgSize.y = fullNitroHeight * thePlayer.characterLogic.NitroTimeCoeficcient();
+			v2ImgSize.y = fullNitroHeight * thePlayer.characterLogic.NitroTimeCoefficient();
 			v3ImgPos.y -= fullNitroHeight / 2 - v2ImgSize.y / 2;
 			
 			nitro.transform.localPosition = v3ImgPos;

@@ -38,13 +38,13 @@ public class MapSelectionTutorialController : MonoBehaviour {
 			
 			text2.gameObject.SetActive(true);
 			arrow2.gameObject.SetActive(true);
-			SetNextTuroial();
+			SetNextTutorial();
 		}
 		#endregion //picture 3
 
 	}
 
-	public void SetNextTuroial()
+	public void SetNextTutorial()
 	{
 		Singleton<TutorialManager>.instance.SetStage(3);
 	}

@@ -35,7 +35,7 @@ public class ParkTutorialController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		switchOffWeapoNText ();
+		switchOffWeaponText ();
 	}
 
 	void Awake () {
@@ -58,7 +58,7 @@ public class ParkTutorialController : MonoBehaviour {
 		}
 	}
 
-	public void switchOffWeapoNText()
+	public void switchOffWeaponText()
 	{
 		weaponText.enabled = false;
 	}

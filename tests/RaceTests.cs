@@ -135,11 +135,11 @@ public class RaceTests : GameTest {
 		Calm();
 		Program.Hold("NitroButton", 4);
 		Assert.Equal(0, Kart.MyGear);
-		Assert.True(Kart.NitroTimeCoeficcient() < 0.2f);
+		Assert.True(Kart.NitroTimeCoefficient() < 0.2f);
 		Program.Hold("NitroButton", 1);
 		Assert.Equal(0, Kart.MyGear);
 		Wait(6.1f);
-		Assert.True(Kart.NitroTimeCoeficcient() >= 1);
+		Assert.True(Kart.NitroTimeCoefficient() >= 1);
 		Swipe(Vector3.down);
 		Program.Click("NitroButton");
 		Assert.Equal(0, Kart.MyGear);
