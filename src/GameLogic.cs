@@ -262,16 +262,16 @@ public class GameLogic : MonoBehaviour {
 			
 			newContainer.transform.parent = ThePlayer.transform;
 			
-                foreach (PowerUp debugPowerUp in newContainer.GetComponentsInChildren<PowerUp>())
+                foreach (PowerUp powerUp in newContainer.GetComponentsInChildren<PowerUp>())
                 {
-                    var elem = Singleton<CustomizationManager>.instance.GetCharacter(Singleton<GlobalInformation>.instance.SelectedCharacter).GetEquiptWeapon(debugPowerUp.TypeOfPowerup);
+                    var elem = Singleton<CustomizationManager>.instance.GetCharacter(Singleton<GlobalInformation>.instance.SelectedCharacter).GetEquiptWeapon(powerUp.TypeOfPowerup);
 
-                    if (elem != null && elem.value == debugPowerUp.Title)
+                    if (elem != null && elem.value == powerUp.Title)
                     {
-                        ThePlayer.PowerUpList.Add(debugPowerUp);
+                        ThePlayer.PowerUpList.Add(powerUp);
                         if (elem.key == PowerUpType.LuckyCharm && Singleton<GlobalInformation>.instance.luckyCharmBonusEndDate.CompareTo(System.DateTime.Now) > 0)
                         {
-                            ThePlayer.PowerUpList.Add(debugPowerUp);
+                            ThePlayer.PowerUpList.Add(powerUp);
                         }
                     }
                 }
@@ -291,9 +291,9 @@ public class GameLogic : MonoBehaviour {
 
 		if (powerupsContainer != null)
 		{
-			GameObject newContainer1 = Instantiate(powerupsContainer) as GameObject;
+			GameObject newContainer = Instantiate(powerupsContainer) as GameObject;
 			
-			newContainer1.transform.parent = pl.transform;
+			newContainer.transform.parent = pl.transform;
 
             rockets.Clear();
             mines.Clear();
@@ -301,24 +301,24 @@ public class GameLogic : MonoBehaviour {
             boost.Clear();
             special.Clear();
 
-			foreach (PowerUp debugPowerUp in newContainer1.GetComponentsInChildren<PowerUp>())
+			foreach (PowerUp powerUp in newContainer.GetComponentsInChildren<PowerUp>())
 			{
-                switch (debugPowerUp.typeOfPowerup) 
+                switch (powerUp.typeOfPowerup) 
                 {
                     case PowerUpType.Rocket:
-                        rockets.Add(debugPowerUp);
+                        rockets.Add(powerUp);
                         break;
                     case PowerUpType.TacticalMine:
-                        mines.Add(debugPowerUp);
+                        mines.Add(powerUp);
                         break;
                     case PowerUpType.LuckyCharm:
-                        luckyCharms.Add(debugPowerUp);
+                        luckyCharms.Add(powerUp);
                         break;
                     case PowerUpType.Boost:
-                        boost.Add(debugPowerUp);
+                        boost.Add(powerUp);
                         break;
                     case PowerUpType.Special:
-                        special.Add(debugPowerUp);
+                        special.Add(powerUp);
                         break;
                 }
 			}

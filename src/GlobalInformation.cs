@@ -239,10 +239,10 @@ public class GlobalInformation : Singleton<GlobalInformation>
     {
         Singleton<PlatformManager>.instance.CancelAllLocalNotification();
         //if not playing for more than 4 days notify
-        Character cahr = Singleton<CustomizationManager>.instance.GetCharacter(SelectedCharacter);
-        if (cahr != null)
+        Character character = Singleton<CustomizationManager>.instance.GetCharacter(SelectedCharacter);
+        if (character != null)
         {
-            Singleton<PlatformManager>.instance.SetLocalNotification(60 * 60 * 24 * 4, true, string.Format("Hey! {0} is itching for a race.", cahr.name));
+            Singleton<PlatformManager>.instance.SetLocalNotification(60 * 60 * 24 * 4, true, string.Format("Hey! {0} is itching for a race.", character.name));
             Singleton<PlatformManager>.instance.SetLocalNotification(60 * 60 * 24 * 7, true, "Hey! Let’s take the kart out for a drive.");
         }
     }

@@ -77,9 +77,9 @@ public class SimpleObstacleAI : MonoBehaviour
 			newPos = Vector3.MoveTowards(pos,v2,objectSpeed * deltaTime);
 		}
 	
-		float dsce = Vector3.Distance(pos, v1);
+		float distance = Vector3.Distance(pos, v1);
 	
-		if(dsce >= movDistance ) {
+		if(distance >= movDistance ) {
 			if(loop) {
 				transform.position  = v1;
 				bounceSpeed = bounceForce;
@@ -97,7 +97,7 @@ public class SimpleObstacleAI : MonoBehaviour
 			
 				Shadow.transform.position = v2;
 				
-				float shadowScale = 1f - (dsce/movDistance);
+				float shadowScale = 1f - (distance/movDistance);
 				Shadow.transform.localScale = new Vector3(2f - shadowScale,2f - shadowScale,2f - shadowScale); 				}
 		}
 		
@@ -135,9 +135,9 @@ public class SimpleObstacleAI : MonoBehaviour
 			fo.target = Shadow ;
 		}
 		
-		GameObject goo =  new GameObject("flickerEffect");
-		FlickerObject foo = goo.AddComponent<FlickerObject>();
-		foo.target = gameObject ;
+		GameObject flickerObject =  new GameObject("flickerEffect");
+		FlickerObject flicker = flickerObject.AddComponent<FlickerObject>();
+		flicker.target = gameObject ;
 	}
 	
 	public void HitObstacle() {
