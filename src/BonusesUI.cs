@@ -56,6 +56,6 @@ public class BonusesUI : CustomizationUI
 		default: break;
 		}
 		Singleton<GlobalInformation>.instance.SaveMyValues();
-		Singleton<UnityAnalytics>.instance.PremiumItemPurchase(bonus.purchaseCode,(decimal)cost, 0);
+		Singleton<UnityAnalytics>.instance.PremiumItemPurchase(bonus.purchaseCode,cost, 0);
 	}
 }

@@ -36,7 +36,7 @@ public class CharacterLogic : PlayerBase
     //The maximum speed the kart can have, multiplied by item usages
     public float			MaxSpeedAllowed;
     //The maximum speed the kart can achieve in its current gear
-    float					topSpeed { get { return mountCharacter.BaseStats.maxSpeed + (float)MyGear * mountCharacter.BaseStats.maxSpeed * CharStats.topSpeedModifier + mountCharacter.TimeTailGating * mountCharacter.BaseStats.tailGateModifier * mountCharacter.BaseStats.maxSpeed; } }
+    float					topSpeed { get { return mountCharacter.BaseStats.maxSpeed + MyGear * mountCharacter.BaseStats.maxSpeed * CharStats.topSpeedModifier + mountCharacter.TimeTailGating * mountCharacter.BaseStats.tailGateModifier * mountCharacter.BaseStats.maxSpeed; } }
     //The maximum speed of the ski when crouching
     private float			crouchTopSpeed;
     //The current acceleration, depending on whether the player is going forwards or backwards

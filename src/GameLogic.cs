@@ -179,9 +179,7 @@ public class GameLogic : MonoBehaviour {
 
 	private void InstantiateMyChars()
 	{      
-        GameObject go = null;
-
-            go = Instantiate(characters[Singleton<GlobalInformation>.instance.SelectedCharacter]) as GameObject;
+            GameObject go = Instantiate(characters[Singleton<GlobalInformation>.instance.SelectedCharacter]) as GameObject;
 
             PlayerLogic charLogic = go.GetComponent<PlayerLogic>();
             charLogic.animationController.characterAnimator = go.GetComponentInChildren<Animator>();
@@ -215,11 +213,8 @@ public class GameLogic : MonoBehaviour {
 
 	private void SpawnCharacter(int i)
 	{
-		GameObject go;
-
-		int rIdChar = 0;
-		rIdChar = UnityEngine.Random.Range(0, characters.Count);
-		go = Instantiate(characters[rIdChar]) as GameObject;
+		int rIdChar = UnityEngine.Random.Range(0, characters.Count);
+		GameObject go = Instantiate(characters[rIdChar]) as GameObject;
         
 		PlayerLogic charLogic = go.GetComponent<PlayerLogic>();
 		racers.Add(charLogic);

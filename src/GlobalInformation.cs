@@ -177,7 +177,7 @@ public class GlobalInformation : Singleton<GlobalInformation>
         TextReader reader = new StreamReader(filepath);
         XmlSerializer x = new XmlSerializer(typeof(GlobalInformationSerialize));
 
-        GlobalInformationSerialize toDeserialize = new GlobalInformationSerialize();
+        GlobalInformationSerialize toDeserialize;
         try
         {
             toDeserialize = (GlobalInformationSerialize)x.Deserialize(reader);

@@ -324,9 +324,7 @@ public class InputManager : MonoBehaviour
 	
 	public bool isMouseDown()
 	{
-		bool value = true;
-		bool result = (!mouseLast && mouseCurrent == value);
-		return result;
+		return !mouseLast && mouseCurrent;
 	}
 	
 	public bool isMouseDragged()

@@ -350,16 +350,13 @@ public class KartAI : AILogic
 		}
 		
 		int pos = 0;
-		PowerUpType p = PowerUpType.Rocket;
+		PowerUpType p;
 		do
 		{
 			p = equipped[pos];
-			int enumIndex = -1;
-			
 			if (p != PowerUpType.Null)
 			{
-				enumIndex = (int)p;
-				priorityOfEquip[enumIndex] = pos;
+				priorityOfEquip[(int)p] = pos;
 			}
 			pos++;
 		} while (pos < equipped.Count);

@@ -133,7 +133,7 @@ public class ParkTutorialController : MonoBehaviour {
 		textzone.text = LanguageManager.Instance.GetTextValue ("TutorialIngame11");
 		
 		//Instantiate Boxes
-		GameObject newGameObject = (GameObject) Instantiate(Resources.Load(Application.loadedLevelName + "Boxes",typeof(GameObject)),new Vector3(0,0,0),Quaternion.identity);
+		Instantiate(Resources.Load(Application.loadedLevelName + "Boxes",typeof(GameObject)),new Vector3(0,0,0),Quaternion.identity);
 		waitingForBox = true;
 	}
 

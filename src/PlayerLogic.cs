@@ -879,11 +879,11 @@ public void HandleInput (GameLogic.GameEvent _event)
         stream.SendNext(characterLogic.MyGear);
 
         if (characterLogic.MySpline == GameLogic.Instance.startupTrack.mainTrackLeft)
-            stream.SendNext((int)0);
+            stream.SendNext(0);
         else if (characterLogic.MySpline == GameLogic.Instance.startupTrack.mainTrackCenter)
-            stream.SendNext((int)1);
+            stream.SendNext(1);
         else
-            stream.SendNext((int)2);
+            stream.SendNext(2);
 
         stream.SendNext(characterLogic.MySplinePos);
 

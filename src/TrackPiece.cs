@@ -43,7 +43,7 @@ public class TrackPiece : MonoBehaviour {
 		if(trans == null)
 			return;
 		
-		GameObject s = trans.gameObject as GameObject;
+		GameObject s = trans.gameObject;
 		Spline spline = s.GetComponent<Spline>();
 		Gizmos.color = col;
 		DrawArrow(spline.splineNodesArray);

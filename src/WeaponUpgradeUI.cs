@@ -48,7 +48,7 @@ public class WeaponUpgradeUI : CustomizationUI
 
     public override void UpdatePriceTotal()
     {
-        float completition = (float)weaponUpgrade.currentRank / (float)weaponUpgrade.ranks.Count;
+        float completition = (float)weaponUpgrade.currentRank / weaponUpgrade.ranks.Count;
         this.progressBar.fillAmount = completition;
 
         if (completition != 1)
