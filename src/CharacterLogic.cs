@@ -315,7 +315,7 @@ public class CharacterLogic : PlayerBase
     private bool flag_boostStart;
     public void NitroBehaviour()
     {
-        if (MyGear == 1)
+        if (MyGear == MaxGear)
         {
             nitroTimer -= Time.deltaTime;
             animationController.SetNitro(true);

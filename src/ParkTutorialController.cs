@@ -235,7 +235,7 @@ public class ParkTutorialController : MonoBehaviour {
 			SetTextZone8();
 			waitingForBreaking = false;
 		}
-		if(waitingForBoost && GameLogic.Instance.ThePlayer.characterLogic.MyGear == 1)
+		if(waitingForBoost && GameLogic.Instance.ThePlayer.characterLogic.MyGear == GameLogic.Instance.ThePlayer.characterLogic.MaxGear)
 		{
 			timer += Time.deltaTime;
 			if(timer > 1.0f)
