@@ -156,9 +156,9 @@ public abstract class AILogic : PlayerBase {
         Track myTrack = characterLogic.MyTrack;
         float mySpeed = characterLogic.MySpeed;
         float mySplinePos = mySpline.ConvertDistanceToNormalizedParameter(characterLogic.MySplinePos);
-        float mySplinePosOnCenter = myTrack.mainTrackLeft.Length * mySplinePos / mySpline.Length;
+        float mySplinePosOnLeft = myTrack.mainTrackLeft.Length * mySplinePos / mySpline.Length;
         float mySplinePosOnRight = myTrack.mainTrackRight.Length * mySplinePos / mySpline.Length;
-        float mySplinePosOnLeft = myTrack.mainTrackCenter.Length * mySplinePos / mySpline.Length;
+        float mySplinePosOnCenter = myTrack.mainTrackCenter.Length * mySplinePos / mySpline.Length;
         bool canSwitchRight = true;
         bool canSwitchLeft = true;
         bool wasStupid = InStupidMode() ? false : playerLogic.LeaveLane;
@@ -181,8 +181,8 @@ public abstract class AILogic : PlayerBase {
                 {
                     canSwitchRight = false;
                 }
-                min = mySplinePosOnCenter - threshold;
-                max = mySplinePosOnCenter + threshold;
+                min = mySplinePosOnLeft - threshold;
+                max = mySplinePosOnLeft + threshold;
                 if (myTrack.IsAreaFree(myTrack.mainTrackLeft, min, max) == false)
                 {
                     canSwitchLeft = false;
@@ -192,8 +192,8 @@ public abstract class AILogic : PlayerBase {
             {
                 canSwitchLeft = false;
                 //Obstacle 
-                min = mySplinePosOnLeft - threshold;
-                max = mySplinePosOnLeft + threshold;
+                min = mySplinePosOnCenter - threshold;
+                max = mySplinePosOnCenter + threshold;
                 if (myTrack.IsAreaFree(myTrack.mainTrackCenter, min, max) == false)
                 {
                     canSwitchRight = false;
@@ -201,8 +201,8 @@ public abstract class AILogic : PlayerBase {
             }
             else
             {
-                min = mySplinePosOnLeft - threshold;
-                max = mySplinePosOnLeft + threshold;
+                min = mySplinePosOnCenter - threshold;
+                max = mySplinePosOnCenter + threshold;
                 if (myTrack.IsAreaFree(myTrack.mainTrackCenter, min, max) == false)
                 {
                     canSwitchLeft = false;
