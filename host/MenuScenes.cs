@@ -182,7 +182,7 @@ public static class MenuScenes {
 		// Share also pays the menu's reward for sharing
 		Build.Key(Build.Button("FacebookShareButton", dialog, "Share", ctl.fbBtnProceed), "Share").onClick.AddListener(menu.GrantGold);
 		Build.Key(Build.Button("FacebookCancelButton", dialog, "Not now", ctl.fbBtnCancel), "NotNow");
-		Build.Key(Build.Button("FacebookNeverButton", dialog, "Never", ctl.fBBtnNever), "Never");
+		Build.Key(Build.Button("FacebookNeverButton", dialog, "Never", ctl.fbBtnNever), "Never");
 	}
 
 	// The garage: the kart (MountUI) and, one at a time, the honks, weapons, upgrades, packs and bonuses.

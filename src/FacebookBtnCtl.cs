@@ -28,7 +28,7 @@ public class FacebookBtnCtl : MonoBehaviour {
             PlayerPrefs.SetInt("useFacebook", 1);
             fbRequestDialog.gameObject.SetActive(false);
     }
-    public void fBBtnNever()
+    public void fbBtnNever()
     {
             PlayerPrefs.SetInt("useFacebook", 0);
             fbRequestDialog.gameObject.SetActive(false);
