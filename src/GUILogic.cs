@@ -178,24 +178,24 @@ public class GUILogic : MonoBehaviour {
 		HonkButton.gameObject.SetActive(false);
 	}
 
-	public void hidePickUpbutton(){
+	public void hidePickUpButton(){
 		UseButtons [pickUpPos].gameObject.SetActive (false);
 	}
 	
-	public void showPickUpbutton(){
+	public void showPickUpButton(){
 		UseButtons [pickUpPos].gameObject.SetActive (true);
 	}
 
 	public void honkAndPickUpButtonToggle(){
 		if(pickUpAcquired==false){
 			showHonkButton();
-			hidePickUpbutton();
+			hidePickUpButton();
 			GameLogic.Instance.powerUpUsed=false;
 		}
 		
 		if(pickUpAcquired==true){
 			hideHonkButton();
-			showPickUpbutton();
+			showPickUpButton();
 		}
 
 		if(GameLogic.Instance.powerUpUsed)
